@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class LevelItemSpawnPoint : MonoBehaviour
 {
-    public enum Type { Critter, WallContainer, Container, Food, Weapon };
+    public enum Type { Critter, WallContainer, Container, Food, Weapon, Monster };
     
     [SerializeField] private Type spawnType;
     
