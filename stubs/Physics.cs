@@ -81,7 +81,25 @@ namespace UnityEngine
 
 		internal virtual AxisBox WorldBox()
 		{
-			return new AxisBox(transform.position, transform.lossyScale);
+			return TurnedBox(Vector3.zero, Vector3.one);
+		}
+
+		/// <summary>
+		/// The world-aligned box around the object's turned box, so a wall turned to face east
+		/// spans north to south.
+		/// </summary>
+		internal AxisBox TurnedBox(Vector3 aCenter, Vector3 aSize)
+		{
+			Vector3 theSize = Vector3.Scale(aSize, transform.lossyScale);
+			Quaternion theTurn = transform.rotation;
+			Vector3 theX = theTurn * new Vector3(theSize.x, 0, 0);
+			Vector3 theY = theTurn * new Vector3(0, theSize.y, 0);
+			Vector3 theZ = theTurn * new Vector3(0, 0, theSize.z);
+			Vector3 theSpan = new Vector3(
+				Mathf.Abs(theX.x) + Mathf.Abs(theY.x) + Mathf.Abs(theZ.x),
+				Mathf.Abs(theX.y) + Mathf.Abs(theY.y) + Mathf.Abs(theZ.y),
+				Mathf.Abs(theX.z) + Mathf.Abs(theY.z) + Mathf.Abs(theZ.z));
+			return new AxisBox(transform.TransformPoint(aCenter), theSpan);
 		}
 
 		internal bool IsActive()
@@ -112,8 +130,7 @@ namespace UnityEngine
 		/// </summary>
 		internal override AxisBox WorldBox()
 		{
-			Vector3 theScale = transform.lossyScale;
-			return new AxisBox(transform.position + Vector3.Scale(centerValue, theScale), Vector3.Scale(sizeValue, theScale));
+			return TurnedBox(centerValue, sizeValue);
 		}
 	}
 

@@ -1,6 +1,6 @@
 // A plain stand-in for TextMeshPro's 3D text component, written for this project (not
-// TextMeshPro's code). Nothing is drawn: a change of text on a live object is printed as
-// "[text] <object name>: <text>", with line breaks shown as " / ".
+// TextMeshPro's code). Nothing is drawn: a change of text on a live object, or a text coming into
+// view, is printed as "[text] <object name>: <text>", with line breaks shown as " / ".
 using UnityEngine;
 
 namespace TMPro
@@ -21,10 +21,32 @@ namespace TMPro
 				}
 				textValue = value;
 				if (gameObject.IsLive) {
-					string theShown = (value ?? "").Replace("\r\n", "\n").Replace("\n", " / ");
-					Engine.Print("[text] " + gameObject.name + ": " + theShown);
+					PrintText();
 				}
 			}
+		}
+
+		[System.NonSerialized] private bool wasShown;
+		[System.NonSerialized] private bool knowsShown;
+
+		/// <summary>
+		/// A text that comes into view, such as one faded in, is printed as a player would now
+		/// see it.
+		/// </summary>
+		private void LateUpdate()
+		{
+			bool theShown = renderer.enabled;
+			if (knowsShown && theShown && !wasShown) {
+				PrintText();
+			}
+			wasShown = theShown;
+			knowsShown = true;
+		}
+
+		private void PrintText()
+		{
+			string theShown = (textValue ?? "").Replace("\r\n", "\n").Replace("\n", " / ");
+			Engine.Print("[text] " + gameObject.name + ": " + theShown);
 		}
 
 		public Color color { get { return colorValue; } set { colorValue = value; } }

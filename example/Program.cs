@@ -1,0 +1,21 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Loads the title and runs frames on typed lines until the input ends or the game quits.
+/// </summary>
+public static class Program
+{
+	public static void Main()
+	{
+		// Beside the built program, so the seed and the best score last between runs.
+		PlayerPrefs.path = Path.Combine(AppContext.BaseDirectory, "prefs.txt");
+		Game.Register();
+		Engine.LoadScene("title");
+		string theLine;
+		while (!Engine.quitRequested && (theLine = Console.ReadLine()) != null) {
+			Game.Apply(theLine);
+		}
+	}
+}
