@@ -1,0 +1,238 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 4 and 5: the bridge viewscreen's buttons, and the crash onto a generated planet.
+/// </summary>
+public class ViewscreenTests
+{
+	private static readonly string[] sViews = new string[] { "spaceView", "shipZoomView", "planetZoomView", "screenSaverView" };
+
+	/// <summary>
+	/// Reads a private field, as what a view shows is kept in the game's own fields.
+	/// </summary>
+	private static T Get<T>(object aObject, string aField)
+	{
+		for (System.Type t = aObject.GetType(); t != null; t = t.BaseType) {
+			FieldInfo theField = t.GetField(aField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (theField != null) {
+				return (T)theField.GetValue(aObject);
+			}
+		}
+		throw new System.ArgumentException(aField);
+	}
+
+	private static Viewscreen Screen()
+	{
+		return GameManager.instance.ShipGen().BridgeViewscreen();
+	}
+
+	/// <summary>
+	/// Steps to the next control (or stays), presses it, and lets the walk and the 1 s cooldown
+	/// pass.
+	/// </summary>
+	private static void Press(string aStrafe)
+	{
+		Play.Type(aStrafe, "Left Action", "wait 1.2");
+	}
+
+	private static void AssertShows(Viewscreen aScreen, string aView)
+	{
+		foreach (string theView in sViews) {
+			Assert.Equal(theView == aView, Get<ViewscreenView>(aScreen, theView).GetComponent<ShrinkHider>().IsShowing());
+		}
+	}
+
+	private static Animation FaceAnims(Viewscreen aScreen)
+	{
+		return Get<Animation>(Get<ShipZoomView>(aScreen, "shipZoomView"), "commFaceAnims");
+	}
+
+	private static Renderer Blocker()
+	{
+		return Get<Renderer>(Get<ScreenBlockerOverlay>(GameManager.instance.Player(), "screenBlocker"), "blockerRenderer");
+	}
+
+	private static bool InRoom(Vector3 aPos, Transform aRoom)
+	{
+		return Mathf.Abs(aPos.x - aRoom.position.x) < 10 && Mathf.Abs(aPos.z - aRoom.position.z) < 10;
+	}
+
+	[Fact]
+	public void BridgeButtonsLookAroundZoomWarpAndTogglePower()
+	{
+		Play.NewGame();
+		Viewscreen theScreen = Screen();
+		Play.Type("a 1.25", "w 0.333");
+		// Two rounds of look around then zoom in, so both the ship and the planet are zoomed on.
+		for (int i = 0; i < 2; i++) {
+			Viewscreen.ViewTarget theBefore = Get<Viewscreen.ViewTarget>(theScreen, "target");
+			Press(i == 0 ? "" : "a 0.5");
+			Viewscreen.ViewTarget theTarget = Get<Viewscreen.ViewTarget>(theScreen, "target");
+			Assert.NotEqual(theBefore, theTarget);
+			AssertShows(theScreen, "spaceView");
+			Animation theBgAnims = Get<Animation>(Get<SpaceViewBackground>(theScreen.Space(), "viewBg"), "bgAnims");
+			Assert.True(theBgAnims.IsPlaying(theTarget == Viewscreen.ViewTarget.Ship ? "display-ship" : "display-planet"));
+
+			Press("d 0.5");
+			if (theTarget == Viewscreen.ViewTarget.Ship) {
+				AssertShows(theScreen, "shipZoomView");
+				// The only ship has no backup, and one ship captained makes the hailed one Neutral.
+				Assert.True(FaceAnims(theScreen).IsPlaying("sad"));
+			} else {
+				AssertShows(theScreen, "planetZoomView");
+				PlanetZoomView theZoom = Get<PlanetZoomView>(theScreen, "planetZoomView");
+				Assert.True(theZoom.Style().SupportsBgColorSet(theScreen.Space().PlanetColors()));
+				Assert.Contains(theZoom.GetComponentsInChildren<Renderer>(), r => r.enabled && r.gameObject.name.StartsWith("Plant"));
+			}
+		}
+
+		Press("d 0.5");
+		AssertShows(theScreen, "spaceView");
+
+		SpaceViewBackground theOldBg = Get<SpaceViewBackground>(theScreen.Space(), "viewBg");
+		Press("d 0.5");
+		Assert.False(theOldBg);
+		Assert.True(Get<SpaceViewBackground>(theScreen.Space(), "viewBg"));
+		AssertShows(theScreen, "spaceView");
+
+		TMPro.TextMeshPro theLabel = Get<TMPro.TextMeshPro>(Get<ActionToggleLabel>(theScreen, "powerLabelToggle"), "label");
+		Press("d 0.5");
+		AssertShows(theScreen, "screenSaverView");
+		Assert.Equal("power on", theLabel.text);
+		Press("");
+		AssertShows(theScreen, "spaceView");
+		Assert.Equal("power off", theLabel.text);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void CrashButtonLandsThePlayerOnAPlanetBuiltFromThePlanetZoomView()
+	{
+		Play.NewGame();
+		Viewscreen theScreen = Screen();
+		PlanetZoomView theZoom = Get<PlanetZoomView>(theScreen, "planetZoomView");
+		Animation theBgAnims = Get<Animation>(Get<SpaceViewBackground>(theScreen.Space(), "viewBg"), "bgAnims");
+		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
+		Transform thePlayer = GameManager.instance.Player().transform;
+
+		Play.Type("d 1.25", "w 0.333", "Left Action");
+		// Frame by frame up to the one that builds the planet, before anything on it moves.
+		bool theSawCrash = false;
+		for (int i = 0; i < 180 && !Get<PlanetRoom>(thePlanet, "crashRoom"); i++) {
+			theSawCrash |= theBgAnims.IsPlaying("planet-crash");
+			Play.Type("");
+		}
+		Assert.True(theSawCrash);
+		Assert.True(Blocker().enabled);
+		Assert.True(Blocker().material.color.a > 0.9f && Blocker().material.color.r == 0);
+
+		Assert.Same(theZoom.Style(), Get<PlanetStyle>(thePlanet, "style"));
+		Assert.Same(theZoom.Colors(), Get<ColorSet>(thePlanet, "detailColors"));
+		Assert.Equal(theZoom.Colors().ColorForName("planet-sky"), Camera.main.backgroundColor);
+
+		Transform theCrashRoom = Get<PlanetRoom>(thePlanet, "crashRoom").transform;
+		Assert.Equal(GameManager.instance.ShipGen().OutsideModelName(), theCrashRoom.GetComponentInChildren<CrashSite>().ShipModelName());
+		Assert.True(InRoom(thePlanet.PlayerSpawnPos(), theCrashRoom));
+		Assert.True(Vector3.Distance(thePlanet.PlayerSpawnPos() + Vector3.up, thePlayer.position) < 0.01f);
+
+		Transform theLevel = thePlanet.LevelTransform();
+		RespawnFallenCrystal theCrystal = Assert.Single(theLevel.GetComponentsInChildren<RespawnFallenCrystal>());
+		Assert.Equal(Get<PlanetItemSpawnPoint>(thePlanet, "crystalSpawn").transform.position, theCrystal.transform.position);
+		Assert.False(InRoom(theCrystal.transform.position, theCrashRoom));
+
+		Critter[] theMonsters = theLevel.GetComponentsInChildren<Critter>();
+		Assert.NotEmpty(theMonsters);
+		HashSet<Material> theSkins = new HashSet<Material>();
+		foreach (Critter theMonster in theMonsters) {
+			Assert.False(InRoom(theMonster.transform.position, theCrashRoom));
+			theSkins.Add(theMonster.GetComponentInChildren<Renderer>().sharedMaterials[0]);
+		}
+		Assert.Single(theSkins);
+		Assert.NotEmpty(theLevel.GetComponentsInChildren<LootCrateBreakWhenThrown>());
+		Assert.NotEmpty(theLevel.GetComponentsInChildren<HealingItem>());
+		Assert.Contains(theLevel.GetComponentsInChildren<Renderer>(), r => r.gameObject.name.StartsWith("Plant"));
+
+		Play.Type("wait 2.2");
+		Assert.True(Play.Printed("[sound] music-planet"));
+		Assert.False(Blocker().enabled);
+		Assert.False(GameManager.instance.ShipGen().gameObject.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void PlanetWreckMatchesTheShipModelOrFallsBackToTheFirst()
+	{
+		Play.NewGame();
+		PlanetZoomView theZoom = Get<PlanetZoomView>(Screen(), "planetZoomView");
+		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
+		thePlanet.Generate(theZoom.Style(), theZoom.Colors(), "ship-allied2");
+		Assert.Equal("ship-allied2", Get<PlanetRoom>(thePlanet, "crashRoom").GetComponentInChildren<CrashSite>().ShipModelName());
+		thePlanet.Generate(theZoom.Style(), theZoom.Colors(), "ship-unknown");
+		Assert.Equal("ship-allied1", Get<PlanetRoom>(thePlanet, "crashRoom").GetComponentInChildren<CrashSite>().ShipModelName());
+	}
+
+	[Fact]
+	public void FallenCrystalIsReplacedAtItsSpawn()
+	{
+		Play.NewGame();
+		PlanetZoomView theZoom = Get<PlanetZoomView>(Screen(), "planetZoomView");
+		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
+		thePlanet.Generate(theZoom.Style(), theZoom.Colors(), "ship-allied1");
+		Play.Type("");
+		RespawnFallenCrystal theFallen = thePlanet.LevelTransform().GetComponentInChildren<RespawnFallenCrystal>();
+		theFallen.transform.position = new Vector3(0, -20, 0);
+		Play.Type("wait 0.1");
+
+		Assert.False(theFallen);
+		RespawnFallenCrystal theNew = Assert.Single(thePlanet.LevelTransform().GetComponentsInChildren<RespawnFallenCrystal>());
+		Assert.True(Vector3.Distance(Get<PlanetItemSpawnPoint>(thePlanet, "crystalSpawn").transform.position, theNew.transform.position) < 0.5f);
+		Play.NoErrors();
+	}
+
+	/// <summary>
+	/// A second ship's bridge hails the backup, the player's own ship: happy. Warping there
+	/// destroys the backup, and with two ships captained the next hailed ship is an enemy.
+	/// </summary>
+	[Fact]
+	public void HailedFaceFollowsTheHailedShipsTeamAndWarpDropsTheBackup()
+	{
+		Play.NewGame();
+		GameManager.instance.IncrementCaptainedShipCount();
+		ShipLevelGeneration theShips = GameManager.instance.ShipGen();
+		theShips.Generate(theShips.OutsideModelName());
+		Play.Type("wait 0.2");
+		Viewscreen theScreen = Screen();
+		Assert.True(FaceAnims(theScreen).IsPlaying("happy"));
+
+		theScreen.Warp();
+		Play.Type("wait 1");
+		Assert.False(theShips.HasBackupLevel());
+		Assert.True(FaceAnims(theScreen).IsPlaying("sad-very"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void PlanetGenTestRigRegeneratesEverySecsBwGens()
+	{
+		Play.NewGame();
+		PlanetZoomView theZoom = Get<PlanetZoomView>(Screen(), "planetZoomView");
+		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
+		PlanetGenTestRig theRig = new GameObject("PlanetGenTestRig").AddComponent<PlanetGenTestRig>();
+		SceneKit.Set(theRig, "levelGen", thePlanet);
+		SceneKit.Set(theRig, "style", theZoom.Style());
+		SceneKit.Set(theRig, "detailColors", theZoom.Colors());
+		SceneKit.Set(theRig, "secsBwGens", 1f);
+
+		Play.Type("");
+		PlanetRoom theFirst = Get<PlanetRoom>(thePlanet, "crashRoom");
+		Assert.True(theFirst);
+		Play.Type("wait 0.8");
+		Assert.Same(theFirst, Get<PlanetRoom>(thePlanet, "crashRoom"));
+		Play.Type("wait 0.3");
+		Assert.NotSame(theFirst, Get<PlanetRoom>(thePlanet, "crashRoom"));
+		Assert.False(theFirst);
+	}
+}
