@@ -1,0 +1,286 @@
+using System.Collections.Generic;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 6-8: interactives, keys and locks, carry and throw, from a new game on typed input.
+/// </summary>
+public class InteractionTests
+{
+	private static Transform Player()
+	{
+		return GameManager.instance.Player().transform;
+	}
+
+	private static List<GameObject> Live()
+	{
+		List<GameObject> theAll = (List<GameObject>)typeof(Engine).GetField("sObjects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		return theAll.FindAll(o => o.IsLive);
+	}
+
+	private static T Live<T>(string aName) where T : Component
+	{
+		GameObject theFound = Live().Find(o => o.name == aName && o.GetComponent<T>() != null);
+		return theFound == null ? null : theFound.GetComponent<T>();
+	}
+
+	/// <summary>
+	/// A serialized or private field, as the editor or the script holds it.
+	/// </summary>
+	private static T Field<T>(object aTarget, string aName)
+	{
+		for (System.Type t = aTarget.GetType(); t != null; t = t.BaseType) {
+			FieldInfo theField = t.GetField(aName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (theField != null) {
+				return (T)theField.GetValue(aTarget);
+			}
+		}
+		throw new System.ArgumentException(aName);
+	}
+
+	private static GameObject CratePrefab()
+	{
+		return Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "cratePrefabs").prefabs[0];
+	}
+
+	/// <summary>
+	/// The loot prefab holding T from the crate's loot pool.
+	/// </summary>
+	private static GameObject Loot<T>() where T : Component
+	{
+		RandomPrefabPool thePool = Field<RandomPrefabPool>(CratePrefab().GetComponent<LootCrateBreakWhenThrown>(), "lootPrefabs");
+		return System.Array.Find(thePool.prefabs, p => p.GetComponent<T>() != null);
+	}
+
+	/// <summary>
+	/// On the floor 1.2 in front of the player, as a crate would drop it.
+	/// </summary>
+	private static GameObject DropInFront(GameObject aPrefab)
+	{
+		return (GameObject)Object.Instantiate(aPrefab, Player().position + Player().forward * 1.2f + Vector3.down, Quaternion.identity);
+	}
+
+	/// <summary>
+	/// Looks down at the dropped item, picks it up and waits out the cooldown.
+	/// </summary>
+	private static void PickUp()
+	{
+		Play.Type("mouse 0 -8", "wait 0.1", "Left Action", "wait 1.1");
+	}
+
+	/// <summary>
+	/// 2 in front of the quarters' locker, facing it; walking there through the ship is not this
+	/// job.
+	/// </summary>
+	private static Lock StandBeforeLock()
+	{
+		Lock theLock = Live().Find(o => o.GetComponent<Lock>() != null).GetComponent<Lock>();
+		Player().position = theLock.transform.position + new Vector3(0, -0.5f, -2);
+		return theLock;
+	}
+
+	private static string HandState()
+	{
+		return Field<object>(GameManager.instance.Player().Hands(), "state").ToString();
+	}
+
+	[Fact]
+	public void LookedAtControlIsActiveAndLeftActionRunsOption1WithItsEffects()
+	{
+		Play.NewGame();
+		// Between zoom in and zoom out, both in range, zoom out nearer the screen centre.
+		Play.Type("a 0.375", "w 0.4", "wait 0.1");
+		Interactive theZoomOut = Live<Interactive>("ZoomOutControl");
+		Interactive theZoomIn = Live<Interactive>("ZoomInControl");
+		Assert.Equal(theZoomOut, InteractivesManager.instance.ActiveInteractive());
+		Assert.True(Field<ShrinkHider>(theZoomOut, "menuHider").IsShowing());
+		Assert.True(Field<ShrinkHider>(theZoomIn, "markerHider").IsShowing());
+		Assert.False(Field<ShrinkHider>(theZoomIn, "menuHider").IsShowing());
+
+		Play.Type("Left Action");
+		Animation theHands = Field<Animation>(GameManager.instance.Player().Hands(), "handAnims");
+		Assert.True(theHands.IsPlaying("interact-controls1"));
+		GameObject thePulse = Live().Find(o => o.GetComponent<TextPulseAndDie>() != null);
+		Assert.Equal("zoom out", thePulse.GetComponent<TextMeshPro>().text);
+		Assert.True(InteractivesManager.instance.IsOnCooldown());
+
+		// WalkTo: the player walks up to the control during the cooldown, then the option runs.
+		Play.Type("wait 1");
+		AudioSource theCaptain = GameManager.instance.CapSounds().audio;
+		Assert.True(theCaptain.clip.length <= 1);
+		Assert.True(Play.Printed("[sound] " + theCaptain.clip.name));
+		Vector3 theGap = theZoomOut.transform.position - Player().position;
+		theGap.y = 0;
+		Assert.True(theGap.magnitude < 1.1f, "left " + theGap.magnitude);
+		Assert.False(thePulse);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void UnmetRequirementBlocksOptionShowsItsEffectAndPlaysRefusal()
+	{
+		Play.NewGame();
+		Lock theLock = StandBeforeLock();
+		GameObject theKey = DropInFront(Loot<Key>());
+		// A key of another name finds no lock to open, so its unlock option is blocked.
+		typeof(Key).GetField("keyName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(theKey.GetComponent<Key>(), "hatch");
+		PickUp();
+		Play.Type("mouse 0 8", "wait 0.1");
+		Renderer theBlocked = Field<Renderer>(theKey.GetComponent<Interactive>(), "option2BlockedEffect");
+		Assert.True(theBlocked.enabled);
+		Play.Type("Right Action", "wait 1");
+		Assert.True(Play.Printed("[sound] action-refused"));
+		Assert.True(theLock.IsLocked());
+		Assert.True(theKey);
+		Assert.Equal(Field<Transform>(GameManager.instance.Player().Hands(), "rightHandCarryTr"), theKey.transform.parent);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void KeyFromCrateUnlocksItsLockOnceThenIsUsedUp()
+	{
+		Play.NewGame();
+		Lock theLock = StandBeforeLock();
+		Renderer theBars = Field<Renderer>(theLock.GetComponentInChildren<HideIfRequirementMet>(), "hidden");
+		RequirementUnlocked theUnlocked = theLock.GetComponentInChildren<RequirementUnlocked>();
+		GameObject theKey = DropInFront(Loot<Key>());
+		PickUp();
+		Play.Type("mouse 0 8", "wait 0.1");
+		Assert.Equal(theLock, theKey.GetComponent<Key>().ClosestUnlockable());
+		Assert.False(theUnlocked.RequirementMet());
+		Assert.True(theBars.enabled);
+
+		Play.Type("Right Action", "wait 0.7");
+		Assert.False(theLock.IsLocked());
+		Assert.True(theUnlocked.RequirementMet());
+		Assert.False(theBars.enabled);
+		Assert.False(theKey);
+		Assert.Equal("Idle", HandState());
+
+		// Once open, a second key of the same name is not used up on it.
+		GameObject theSecond = DropInFront(Loot<Key>());
+		Play.Type("wait 0.4");
+		PickUp();
+		Play.Type("mouse 0 8", "wait 0.1");
+		Assert.Equal(Field<Transform>(GameManager.instance.Player().Hands(), "rightHandCarryTr"), theSecond.transform.parent);
+		Assert.Equal(theLock, theSecond.GetComponent<Key>().ClosestUnlockable());
+		Play.Type("Right Action", "wait 1");
+		Assert.True(theSecond);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ItemIsCarriedInTheRightHandAndAThrownCrateBreaksIntoLoot()
+	{
+		Play.NewGame();
+		GameObject theCrate = DropInFront(CratePrefab());
+		PickUp();
+		Assert.Equal("RightHandCarry", theCrate.transform.parent.name);
+		Play.Type("mouse 0 4", "wait 0.1", "Left Action", "wait 0.32");
+		Assert.Null(theCrate.transform.parent);
+		Vector3 theForward = Camera.main.transform.forward;
+		Assert.True(Vector3.Dot(theCrate.rigidbody.velocity.normalized, theForward) > 0.99f, "flies " + theCrate.rigidbody.velocity + " looking " + theForward);
+
+		Play.Type("wait 1.5");
+		Assert.False(theCrate);
+		GameObject theBroken = Live().Find(o => o.GetComponent<BrokenLootCrate>() != null);
+		Assert.NotNull(theBroken);
+		// The loot lies where the crate broke.
+		Assert.NotNull(Live().Find(o => o.GetComponent<Carriable>() != null && Vector3.Distance(o.transform.position, theBroken.transform.position) < 1.5f));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ThrownExplosiveArmsOnHitThenDamagesAroundButSparesThePlayer()
+	{
+		Play.NewGame();
+		Damageable thePlayer = Player().GetComponent<Damageable>();
+		GameObject theCritterPrefab = Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "critterPrefabs").prefabs[0];
+		Damageable theCritter = ((GameObject)Object.Instantiate(theCritterPrefab, Player().position + new Vector3(0.4f, -1, 4), Quaternion.identity)).GetComponent<Damageable>();
+		// Held in place in the bomb's way, so it stops there with the player in its radius.
+		theCritter.rigidbody.isKinematic = true;
+		GameObject theBomb = DropInFront(Loot<ExplodeWhenThrown>());
+		PickUp();
+		Renderer theLook = theBomb.GetComponentInChildren<Renderer>();
+		Play.Type("Left Action", "wait 0.3");
+		Assert.NotEqual("explosive-armed", theLook.sharedMaterials[0].name);
+		int theFrames = 0;
+		while (!Play.Printed("[sound] explosive-countdown") && theFrames++ < 120) {
+			Play.Type("");
+		}
+		Assert.Equal("explosive-armed", theLook.sharedMaterials[0].name);
+		Play.Type("wait 0.45");
+		Assert.True(theBomb);
+		Assert.Equal(3, theCritter.Health());
+		Play.Type("wait 0.1");
+		Assert.False(theBomb);
+		Assert.True(!theCritter || theCritter.Health() < 3);
+		Assert.Equal(5, thePlayer.Health());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void EatingCarriedFoodHealsThePlayerByOneAndRemovesIt()
+	{
+		Play.NewGame();
+		Damageable thePlayer = Player().GetComponent<Damageable>();
+		thePlayer.TakeDamage(2);
+		GameObject theFood = DropInFront(Loot<HealingItem>());
+		PickUp();
+		Play.Type("Right Action", "wait 0.1");
+		Assert.Equal(4, thePlayer.Health());
+		Assert.False(theFood);
+		Assert.Equal("Idle", HandState());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void CaptainSoundIsNeverLongerThanTheActionAndSilentWhenNoneFits()
+	{
+		Play.NewGame();
+		CaptainSounds theSounds = GameManager.instance.CapSounds();
+		theSounds.BeganActionWithLength(0.5f);
+		Assert.Equal("captain-hup", theSounds.audio.clip.name);
+		int thePrinted = Engine.Output.Count;
+		theSounds.BeganActionWithLength(0.1f);
+		Assert.Equal(thePrinted, Engine.Output.Count);
+	}
+
+	[Fact]
+	public void NothingIsActiveBehindTheCameraOrDuringTheCooldown()
+	{
+		Play.NewGame();
+		Play.Type("a 0.25", "w 0.333", "wait 0.1");
+		Assert.NotNull(InteractivesManager.instance.ActiveInteractive());
+		// Turned around, the control is still in range but behind the camera.
+		Play.Type("mouse 36 0", "wait 0.1");
+		Assert.Null(InteractivesManager.instance.ActiveInteractive());
+		Play.Type("mouse -36 0", "wait 0.1", "Left Action");
+		Assert.Null(InteractivesManager.instance.ActiveInteractive());
+		Play.Type("wait 0.9");
+		Assert.Null(InteractivesManager.instance.ActiveInteractive());
+		Play.Type("wait 0.2");
+		Assert.NotNull(InteractivesManager.instance.ActiveInteractive());
+	}
+
+	[Fact]
+	public void PlayersOwnBlastSparesOnlyThePlayerAndBreaksCratesInReach()
+	{
+		Play.NewGame();
+		Damageable thePlayer = Player().GetComponent<Damageable>();
+		GameObject theCrate = DropInFront(CratePrefab());
+		ExplosionDamager theBlastPrefab = Field<ExplosionDamager>(Loot<ExplodeWhenThrown>().GetComponent<ExplodeWhenThrown>(), "explosionPrefab");
+		Object.Instantiate(theBlastPrefab, Player().position, Quaternion.identity);
+		Play.Type("wait 0.2");
+		Assert.Equal(5, thePlayer.Health());
+		Assert.False(theCrate);
+
+		// A blast of another team hurts the player.
+		ExplosionDamager theEnemyBlast = (ExplosionDamager)Object.Instantiate(theBlastPrefab, Player().position, Quaternion.identity);
+		typeof(ExplosionDamager).GetField("team", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(theEnemyBlast, Team.Enemy);
+		Play.Type("wait 0.2");
+		Assert.True(thePlayer.Health() < 5);
+	}
+}
