@@ -31,13 +31,14 @@ internal class ItemPrefabs
 
 	/// <summary>
 	/// Option 1 carries and throws at once: no walk, and the hands show the carry clip rather
-	/// than a busy one.
+	/// than a busy one. Option 2 is used on the item in the hand, so there is nothing to walk to.
 	/// </summary>
 	private static Interactive CarryInteractive(GameObject aItem, GameObject aOption2, string aLabel2)
 	{
 		Interactive theInteractive = MakeInteractive(aItem, aItem, "carry/throw", aOption2, aLabel2);
 		Set(theInteractive, "option1BusyHands", false);
 		Set(theInteractive, "option1WalkTo", false);
+		Set(theInteractive, "option2WalkTo", false);
 		return theInteractive;
 	}
 

@@ -118,7 +118,7 @@ public class PlayerInteractions : MonoBehaviour
 				}
 				activeInteractive.StartOption2Cooldown();
 
-				if ( activeInteractive.Option1WalkTo() )
+				if ( activeInteractive.Option2WalkTo() )
 				{
 					actionDelegate = new ActionDelegate( activeInteractive.DoOption2Actions );
 					MoveTowardInteractive( activeInteractive );
