@@ -459,7 +459,16 @@ namespace UnityEngine
 							continue;
 						}
 						AxisBox theOtherBox = aBoxes[theOther];
-						if (!theTo.Overlaps(theOtherBox, kSlack) || theFrom.Overlaps(theOtherBox, kSlack)) {
+						if (!theTo.Overlaps(theOtherBox, kSlack)) {
+							continue;
+						}
+						if (theFrom.Overlaps(theOtherBox, kSlack)) {
+							// A body already sunk into a solid below it (a tumbling corpse's turned box)
+							// sinks no deeper, as the engine would push it out; other moves pass.
+							if (theAxis == 1 && theDelta < 0 && theOtherBox.min.y + theOtherBox.max.y < theFrom.min.y + theFrom.max.y) {
+								theAllowed = 0;
+								aBody.velocity = WithAxis(aBody.velocity, theAxis, 0);
+							}
 							continue;
 						}
 						// Moves up to the touching point, never backwards.
