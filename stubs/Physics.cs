@@ -463,9 +463,9 @@ namespace UnityEngine
 							continue;
 						}
 						if (theFrom.Overlaps(theOtherBox, kSlack)) {
-							// A body already sunk into a solid below it (a tumbling corpse's turned box)
-							// sinks no deeper, as the engine would push it out; other moves pass.
-							if (theAxis == 1 && theDelta < 0 && theOtherBox.min.y + theOtherBox.max.y < theFrom.min.y + theFrom.max.y) {
+							// A body already sunk into still ground (a tumbling corpse's turned box in the
+							// floor) sinks no deeper, as the engine would push it out; other moves pass.
+							if (theAxis == 1 && theDelta < 0 && aBodyOf[theOther] == null && theOther.GetComponent<CharacterMotor>() == null) {
 								theAllowed = 0;
 								aBody.velocity = WithAxis(aBody.velocity, theAxis, 0);
 							}
