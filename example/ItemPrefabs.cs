@@ -84,7 +84,9 @@ internal class ItemPrefabs
 	{
 		GameObject theBroken = Obj("BrokenCrate");
 		theBroken.AddComponent<BrokenLootCrate>();
-		Look(theBroken, "crate-broken");
+		// Its boards take the wall colour of the ship, wherever it breaks.
+		Look(theBroken, "wall");
+		theBroken.AddComponent<RecolorWithShipColorsOnStart>();
 		Set(theBroken.AddComponent<SelfDestruct>(), "lifeSeconds", 3f);
 		Prefab(theBroken);
 
@@ -93,6 +95,8 @@ internal class ItemPrefabs
 		Set(theBreaker, "brokenPrefab", theBroken.GetComponent<BrokenLootCrate>());
 		Set(theBreaker, "lootPrefabs", Pool(theCrate.transform, "Loot", aLoot));
 		theCrate.AddComponent<DamagingItem>();
+		// A crate that falls off the level is gone for good.
+		theCrate.AddComponent<DestroyOnYAlarm>();
 		CarryInteractive(theCrate, null, null);
 		return Prefab(theCrate);
 	}

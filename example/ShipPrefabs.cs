@@ -100,6 +100,11 @@ internal class ShipPrefabs
 		RoomLabel theLabel = theWall.AddComponent<RoomLabel>();
 		Block(theWall.transform, "Panel", new Vector3(0, 2, 0), new Vector3(20, 4, 0.5f), "wall");
 		Set(theLabel, "textMesh", Text(Obj("RoomLabel", theWall.transform, new Vector3(0, 2.5f, -0.3f)), ""));
+		// One of two trims shows on each wall.
+		GameObject theTrims = Obj("Trims", theWall.transform, new Vector3(0, 0.5f, -0.3f));
+		Renderer[] theVariants = new Renderer[] { Look(Obj("TrimLow", theTrims.transform), "door"), Look(Obj("TrimHigh", theTrims.transform, new Vector3(0, 3, 0)), "door") };
+		Set(theTrims.AddComponent<RenderSwitch>(), "switchedRenderers", theVariants);
+		theTrims.AddComponent<RecolorWithColorSet>();
 		return Prefab(theWall);
 	}
 
@@ -127,11 +132,14 @@ internal class ShipPrefabs
 		theBridge.AddComponent<ShipBridge>();
 		Block(theBridge.transform, "ViewscreenWall", new Vector3(0, 2, 10), new Vector3(20, 4, 0.5f), "wall");
 
-		// Walking in captures the ship; the starting ship's trigger is cancelled.
-		GameObject theTrigger = Obj("CaptureTrigger", theBridge.transform, new Vector3(0, 1.5f, 0));
+		// Walking in captures the ship; the starting ship's trigger is cancelled. It is a pad on
+		// the floor, under the shots that cross the bridge, and on the Ignore Raycast layer, so it
+		// hides nothing from the critters' wall and sight checks.
+		GameObject theTrigger = Obj("CaptureTrigger", theBridge.transform, new Vector3(0, 0.1f, 0));
+		theTrigger.layer = 2;
 		BoxCollider theTriggerBox = theTrigger.AddComponent<BoxCollider>();
 		theTriggerBox.isTrigger = true;
-		theTriggerBox.size = new Vector3(18, 3, 18);
+		theTriggerBox.size = new Vector3(18, 0.2f, 18);
 		theTrigger.AddComponent<CaptureShipBridgeOnTrigger>();
 
 		Transform thePools = Obj("Pools", theBridge.transform).transform;

@@ -187,7 +187,7 @@ namespace UnityEngine
 		public bool useGravity { get { return useGravityValue; } set { useGravityValue = value; } }
 		public bool isKinematic { get { return isKinematicValue; } set { isKinematicValue = value; } }
 		/// <summary>
-		/// Only kept: the boxes never turn, so there is nothing to freeze.
+		/// Only kept: a body's box turns with its object, and nothing here turns a body but a spin.
 		/// </summary>
 		public RigidbodyConstraints constraints { get { return constraintsValue; } set { constraintsValue = value; } }
 

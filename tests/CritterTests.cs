@@ -7,15 +7,15 @@ using Xunit;
 public class CritterTests
 {
 	/// <summary>
-	/// Job 9: the planet's monster sees the player walk toward it, closes in, charges 1 s, fires
-	/// a shot worth one health point, and waits before the next.
+	/// Job 9: a monster on the bridge, just out of range, sees the player, closes in, charges 1 s,
+	/// fires a shot worth one health point, and waits before the next.
 	/// </summary>
 	[Fact]
 	public void EnemyInSightRunsAtPlayerChargesOneSecondAndFiresAtMostEveryTwo()
 	{
 		Play.NewGame();
-		Play.Type("d 1.25", "w 0.333", "Left Action", "wait 2.5", "w 4");
-		Critter theMonster = Nearest(GameManager.instance.PlanetGen().LevelTransform());
+		Transform thePlayer = GameManager.instance.Player().transform;
+		Critter theMonster = AddMonster(GameManager.instance.ShipGen().LevelTransform(), thePlayer.position + new Vector3(0, -1, -9.3f));
 		float theStartDist = DistToPlayer(theMonster);
 		float theCharge = WhenPrinted("[sound] critter-charge", 3);
 		Assert.True(DistToPlayer(theMonster) < theStartDist - 1);
@@ -261,17 +261,6 @@ public class CritterTests
 			aParent = theFound;
 		}
 		return aParent;
-	}
-
-	private static Critter Nearest(Transform aLevel)
-	{
-		Critter theBest = null;
-		foreach (Critter theCritter in aLevel.GetComponentsInChildren<Critter>()) {
-			if (theBest == null || DistToPlayer(theCritter) < DistToPlayer(theBest)) {
-				theBest = theCritter;
-			}
-		}
-		return theBest;
 	}
 
 	private static float DistToPlayer(Component aThing)

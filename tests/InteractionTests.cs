@@ -187,6 +187,7 @@ public class InteractionTests
 		Assert.False(theCrate);
 		GameObject theBroken = Live().Find(o => o.GetComponent<BrokenLootCrate>() != null);
 		Assert.NotNull(theBroken);
+		Assert.Equal(GameManager.instance.ShipGen().DetailColors().ColorForName("wall"), theBroken.renderer.sharedMaterials[0].color);
 		// The loot lies where the crate broke.
 		Assert.NotNull(Live().Find(o => o.GetComponent<Carriable>() != null && Vector3.Distance(o.transform.position, theBroken.transform.position) < 1.5f));
 		Play.NoErrors();

@@ -140,6 +140,18 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void CrateFallingBelowItsAlarmIsDestroyed()
+	{
+		Play.NewGame();
+		GameObject theCrate = (GameObject)Object.Instantiate(Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "cratePrefabs").RandomPrefab(), new Vector3(-1000, 0, 0), Quaternion.identity);
+		Play.Type("wait 0.5");
+		Assert.True(theCrate);
+		Play.Type("wait 1");
+		Assert.False(theCrate);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void PauseMenuStopsTimeFreesCursorAndResumeAppliesAndStoresFlooredSettings()
 	{
 		ClearNewGame();

@@ -71,6 +71,7 @@ public class ShipTests
 			Assert.Equal(theSides, theDoors + theWalls.Length);
 			Assert.All(theWalls, w => Assert.Equal(RoomName(theRoom), w.GetComponentInChildren<TMPro.TextMeshPro>().text));
 		}
+		Assert.All(theLevel.GetComponentsInChildren<RenderSwitch>(), t => Assert.Single(t.GetComponentsInChildren<Renderer>(), r => r.enabled));
 
 		ColorSet theDetail = theGen.DetailColors();
 		Assert.Same(theGen.ColorSource().DetailColorsForKey(theGen.OutsideColors()), theDetail);
