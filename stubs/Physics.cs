@@ -156,14 +156,6 @@ namespace UnityEngine
 		FreezeAll = 126
 	}
 
-	public enum ForceMode
-	{
-		Force,
-		Acceleration,
-		Impulse,
-		VelocityChange
-	}
-
 	public class Rigidbody : Component
 	{
 		[SerializeField] private float massValue = 1;
@@ -190,25 +182,6 @@ namespace UnityEngine
 		/// Only kept: a body's box turns with its object, and nothing here turns a body but a spin.
 		/// </summary>
 		public RigidbodyConstraints constraints { get { return constraintsValue; } set { constraintsValue = value; } }
-
-		public void AddForce(Vector3 aForce, ForceMode aMode = ForceMode.Force)
-		{
-			// A force acts over one fixed step, as the engine applies it.
-			switch (aMode) {
-				case ForceMode.Force:
-					velocityValue += aForce * Time.fixedDeltaTime / massValue;
-					break;
-				case ForceMode.Acceleration:
-					velocityValue += aForce * Time.fixedDeltaTime;
-					break;
-				case ForceMode.Impulse:
-					velocityValue += aForce / massValue;
-					break;
-				default:
-					velocityValue += aForce;
-					break;
-			}
-		}
 
 		/// <summary>
 		/// Pushes the body away from the explosion, fading to nothing at aRadius, as a force held
@@ -250,25 +223,19 @@ namespace UnityEngine
 		public Vector3 point { get { return hitPoint; } }
 		public float distance { get { return hitDistance; } }
 		public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }
-		public Rigidbody rigidbody { get { return hitCollider != null ? hitCollider.attachedRigidbody : null; } }
 	}
 
 	public class Collision
 	{
 		private Collider otherCollider;
-		private Vector3 relativeVelocityValue;
 
-		internal Collision(Collider aOther, Vector3 aRelativeVelocity)
+		internal Collision(Collider aOther)
 		{
 			otherCollider = aOther;
-			relativeVelocityValue = aRelativeVelocity;
 		}
 
 		public Collider collider { get { return otherCollider; } }
 		public GameObject gameObject { get { return otherCollider.gameObject; } }
-		public Transform transform { get { return otherCollider.transform; } }
-		public Rigidbody rigidbody { get { return otherCollider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get { return relativeVelocityValue; } }
 	}
 
 	public static class Physics
@@ -437,7 +404,6 @@ namespace UnityEngine
 			if (aBody.useGravity) {
 				aBody.velocity += new Vector3(0, kGravity * aDt, 0);
 			}
-			Vector3 theStartVelocity = aBody.velocity;
 			List<Collider> theOwn = aColliders.FindAll(c => aBodyOf[c] == aBody);
 
 			for (int theAxis = 0; theAxis < 3; theAxis++) {
@@ -494,12 +460,10 @@ namespace UnityEngine
 					}
 					aContacts.Add((thePair.Item2, thePair.Item1));
 					if (!sContacts.Contains(thePair)) {
-						Rigidbody theOtherBody = aBodyOf[thePair.Item2];
-						Vector3 theRelative = theStartVelocity - (theOtherBody != null ? theOtherBody.velocity : Vector3.zero);
 						Collider theMine = thePair.Item1;
 						Collider theOther = thePair.Item2;
-						aMessages.Add(() => Send(theMine, "OnCollisionEnter", new Collision(theOther, theRelative)));
-						aMessages.Add(() => Send(theOther, "OnCollisionEnter", new Collision(theMine, theRelative)));
+						aMessages.Add(() => Send(theMine, "OnCollisionEnter", new Collision(theOther)));
+						aMessages.Add(() => Send(theOther, "OnCollisionEnter", new Collision(theMine)));
 					}
 				}
 			}

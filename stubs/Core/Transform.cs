@@ -88,7 +88,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 aPoint)
@@ -102,8 +101,6 @@ namespace UnityEngine
 			Vector3 theScale = lossyScale;
 			return new Vector3(Divide(theLocal.x, theScale.x), Divide(theLocal.y, theScale.y), Divide(theLocal.z, theScale.z));
 		}
-
-		public Vector3 TransformDirection(Vector3 aDirection) { return rotation * aDirection; }
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int aIndex) { return children[aIndex]; }
