@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -275,8 +274,7 @@ public class CritterTests
 
 	private static List<Critter> Enemies()
 	{
-		FieldInfo theField = typeof(EnemyManager).GetField("enemies", BindingFlags.NonPublic | BindingFlags.Instance);
-		return (List<Critter>)theField.GetValue(EnemyManager.instance);
+		return Play.Field<List<Critter>>(EnemyManager.instance, "enemies");
 	}
 
 	/// <summary>
@@ -284,8 +282,6 @@ public class CritterTests
 	/// </summary>
 	private static List<GameObject> Live(string aName)
 	{
-		FieldInfo theField = typeof(Engine).GetField("sObjects", BindingFlags.NonPublic | BindingFlags.Static);
-		List<GameObject> theAll = (List<GameObject>)theField.GetValue(null);
-		return theAll.FindAll(o => o && o.name == aName && o.IsLive);
+		return Play.Live().FindAll(o => o.name == aName);
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -14,35 +13,15 @@ public class InteractionTests
 		return GameManager.instance.Player().transform;
 	}
 
-	private static List<GameObject> Live()
-	{
-		List<GameObject> theAll = (List<GameObject>)typeof(Engine).GetField("sObjects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		return theAll.FindAll(o => o.IsLive);
-	}
-
 	private static T Live<T>(string aName) where T : Component
 	{
-		GameObject theFound = Live().Find(o => o.name == aName && o.GetComponent<T>() != null);
+		GameObject theFound = Play.Live().Find(o => o.name == aName && o.GetComponent<T>() != null);
 		return theFound == null ? null : theFound.GetComponent<T>();
-	}
-
-	/// <summary>
-	/// A serialized or private field, as the editor or the script holds it.
-	/// </summary>
-	private static T Field<T>(object aTarget, string aName)
-	{
-		for (System.Type t = aTarget.GetType(); t != null; t = t.BaseType) {
-			FieldInfo theField = t.GetField(aName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (theField != null) {
-				return (T)theField.GetValue(aTarget);
-			}
-		}
-		throw new System.ArgumentException(aName);
 	}
 
 	private static GameObject CratePrefab()
 	{
-		return Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "cratePrefabs").prefabs[0];
+		return Play.Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "cratePrefabs").prefabs[0];
 	}
 
 	/// <summary>
@@ -50,7 +29,7 @@ public class InteractionTests
 	/// </summary>
 	private static GameObject Loot<T>() where T : Component
 	{
-		RandomPrefabPool thePool = Field<RandomPrefabPool>(CratePrefab().GetComponent<LootCrateBreakWhenThrown>(), "lootPrefabs");
+		RandomPrefabPool thePool = Play.Field<RandomPrefabPool>(CratePrefab().GetComponent<LootCrateBreakWhenThrown>(), "lootPrefabs");
 		return System.Array.Find(thePool.prefabs, p => p.GetComponent<T>() != null);
 	}
 
@@ -76,14 +55,14 @@ public class InteractionTests
 	/// </summary>
 	private static Lock StandBeforeLock()
 	{
-		Lock theLock = Live().Find(o => o.GetComponent<Lock>() != null).GetComponent<Lock>();
+		Lock theLock = Play.Live().Find(o => o.GetComponent<Lock>() != null).GetComponent<Lock>();
 		Player().position = theLock.transform.position + new Vector3(0, -0.5f, -2);
 		return theLock;
 	}
 
 	private static string HandState()
 	{
-		return Field<object>(GameManager.instance.Player().Hands(), "state").ToString();
+		return Play.Field<object>(GameManager.instance.Player().Hands(), "state").ToString();
 	}
 
 	[Fact]
@@ -95,14 +74,14 @@ public class InteractionTests
 		Interactive theZoomOut = Live<Interactive>("ZoomOutControl");
 		Interactive theZoomIn = Live<Interactive>("ZoomInControl");
 		Assert.Equal(theZoomOut, InteractivesManager.instance.ActiveInteractive());
-		Assert.True(Field<ShrinkHider>(theZoomOut, "menuHider").IsShowing());
-		Assert.True(Field<ShrinkHider>(theZoomIn, "markerHider").IsShowing());
-		Assert.False(Field<ShrinkHider>(theZoomIn, "menuHider").IsShowing());
+		Assert.True(Play.Field<ShrinkHider>(theZoomOut, "menuHider").IsShowing());
+		Assert.True(Play.Field<ShrinkHider>(theZoomIn, "markerHider").IsShowing());
+		Assert.False(Play.Field<ShrinkHider>(theZoomIn, "menuHider").IsShowing());
 
 		Play.Type("Left Action");
-		Animation theHands = Field<Animation>(GameManager.instance.Player().Hands(), "handAnims");
+		Animation theHands = Play.Field<Animation>(GameManager.instance.Player().Hands(), "handAnims");
 		Assert.True(theHands.IsPlaying("interact-controls1"));
-		GameObject thePulse = Live().Find(o => o.GetComponent<TextPulseAndDie>() != null);
+		GameObject thePulse = Play.Live().Find(o => o.GetComponent<TextPulseAndDie>() != null);
 		Assert.Equal("zoom out", thePulse.GetComponent<TextMeshPro>().text);
 		Assert.True(InteractivesManager.instance.IsOnCooldown());
 
@@ -125,16 +104,16 @@ public class InteractionTests
 		Lock theLock = StandBeforeLock();
 		GameObject theKey = DropInFront(Loot<Key>());
 		// A key of another name finds no lock to open, so its unlock option is blocked.
-		typeof(Key).GetField("keyName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(theKey.GetComponent<Key>(), "hatch");
+		SceneKit.Set(theKey.GetComponent<Key>(), "keyName", "hatch");
 		PickUp();
 		Play.Type("mouse 0 8", "wait 0.1");
-		Renderer theBlocked = Field<Renderer>(theKey.GetComponent<Interactive>(), "option2BlockedEffect");
+		Renderer theBlocked = Play.Field<Renderer>(theKey.GetComponent<Interactive>(), "option2BlockedEffect");
 		Assert.True(theBlocked.enabled);
 		Play.Type("Right Action", "wait 1");
 		Assert.True(Play.Printed("[sound] action-refused"));
 		Assert.True(theLock.IsLocked());
 		Assert.True(theKey);
-		Assert.Equal(Field<Transform>(GameManager.instance.Player().Hands(), "rightHandCarryTr"), theKey.transform.parent);
+		Assert.Equal(Play.Field<Transform>(GameManager.instance.Player().Hands(), "rightHandCarryTr"), theKey.transform.parent);
 		Play.NoErrors();
 	}
 
@@ -143,7 +122,7 @@ public class InteractionTests
 	{
 		Play.NewGame();
 		Lock theLock = StandBeforeLock();
-		Renderer theBars = Field<Renderer>(theLock.GetComponentInChildren<HideIfRequirementMet>(), "hidden");
+		Renderer theBars = Play.Field<Renderer>(theLock.GetComponentInChildren<HideIfRequirementMet>(), "hidden");
 		RequirementUnlocked theUnlocked = theLock.GetComponentInChildren<RequirementUnlocked>();
 		GameObject theKey = DropInFront(Loot<Key>());
 		PickUp();
@@ -164,7 +143,7 @@ public class InteractionTests
 		Play.Type("wait 0.4");
 		PickUp();
 		Play.Type("mouse 0 8", "wait 0.1");
-		Assert.Equal(Field<Transform>(GameManager.instance.Player().Hands(), "rightHandCarryTr"), theSecond.transform.parent);
+		Assert.Equal(Play.Field<Transform>(GameManager.instance.Player().Hands(), "rightHandCarryTr"), theSecond.transform.parent);
 		Assert.Equal(theLock, theSecond.GetComponent<Key>().ClosestUnlockable());
 		Play.Type("Right Action", "wait 1");
 		Assert.True(theSecond);
@@ -185,11 +164,11 @@ public class InteractionTests
 
 		Play.Type("wait 1.5");
 		Assert.False(theCrate);
-		GameObject theBroken = Live().Find(o => o.GetComponent<BrokenLootCrate>() != null);
+		GameObject theBroken = Play.Live().Find(o => o.GetComponent<BrokenLootCrate>() != null);
 		Assert.NotNull(theBroken);
 		Assert.Equal(GameManager.instance.ShipGen().DetailColors().ColorForName("wall"), theBroken.renderer.sharedMaterials[0].color);
 		// The loot lies where the crate broke.
-		Assert.NotNull(Live().Find(o => o.GetComponent<Carriable>() != null && Vector3.Distance(o.transform.position, theBroken.transform.position) < 1.5f));
+		Assert.NotNull(Play.Live().Find(o => o.GetComponent<Carriable>() != null && Vector3.Distance(o.transform.position, theBroken.transform.position) < 1.5f));
 		Play.NoErrors();
 	}
 
@@ -198,7 +177,7 @@ public class InteractionTests
 	{
 		Play.NewGame();
 		Damageable thePlayer = Player().GetComponent<Damageable>();
-		GameObject theCritterPrefab = Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "critterPrefabs").prefabs[0];
+		GameObject theCritterPrefab = Play.Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "critterPrefabs").prefabs[0];
 		Damageable theCritter = ((GameObject)Object.Instantiate(theCritterPrefab, Player().position + new Vector3(0.4f, -1, 4), Quaternion.identity)).GetComponent<Damageable>();
 		// Held in place in the bomb's way, so it stops there with the player in its radius.
 		theCritter.rigidbody.isKinematic = true;
@@ -272,7 +251,7 @@ public class InteractionTests
 		Play.NewGame();
 		Damageable thePlayer = Player().GetComponent<Damageable>();
 		GameObject theCrate = DropInFront(CratePrefab());
-		ExplosionDamager theBlastPrefab = Field<ExplosionDamager>(Loot<ExplodeWhenThrown>().GetComponent<ExplodeWhenThrown>(), "explosionPrefab");
+		ExplosionDamager theBlastPrefab = Play.Field<ExplosionDamager>(Loot<ExplodeWhenThrown>().GetComponent<ExplodeWhenThrown>(), "explosionPrefab");
 		Object.Instantiate(theBlastPrefab, Player().position, Quaternion.identity);
 		Play.Type("wait 0.2");
 		Assert.Equal(5, thePlayer.Health());
@@ -280,7 +259,7 @@ public class InteractionTests
 
 		// A blast of another team hurts the player.
 		ExplosionDamager theEnemyBlast = (ExplosionDamager)Object.Instantiate(theBlastPrefab, Player().position, Quaternion.identity);
-		typeof(ExplosionDamager).GetField("team", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(theEnemyBlast, Team.Enemy);
+		SceneKit.Set(theEnemyBlast, "team", Team.Enemy);
 		Play.Type("wait 0.2");
 		Assert.True(thePlayer.Health() < 5);
 	}

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,11 +7,6 @@ using Xunit;
 /// </summary>
 public class PlayerTests
 {
-	private static T Field<T>(object aOwner, string aName)
-	{
-		return (T)aOwner.GetType().GetField(aName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(aOwner);
-	}
-
 	private static PlayerGameLogic Player()
 	{
 		return GameManager.instance.Player();
@@ -23,12 +17,12 @@ public class PlayerTests
 	/// </summary>
 	private static Renderer Blocker()
 	{
-		return Field<Renderer>(Field<ScreenBlockerOverlay>(Player(), "screenBlocker"), "blockerRenderer");
+		return Play.Field<Renderer>(Play.Field<ScreenBlockerOverlay>(Player(), "screenBlocker"), "blockerRenderer");
 	}
 
 	private static Color TextColor(string aFader)
 	{
-		return Field<TextFader>(Player(), aFader).GetComponent<TMPro.TextMeshPro>().color;
+		return Play.Field<TextFader>(Player(), aFader).GetComponent<TMPro.TextMeshPro>().color;
 	}
 
 	/// <summary>
@@ -143,7 +137,7 @@ public class PlayerTests
 	public void CrateFallingBelowItsAlarmIsDestroyed()
 	{
 		Play.NewGame();
-		GameObject theCrate = (GameObject)Object.Instantiate(Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "cratePrefabs").RandomPrefab(), new Vector3(-1000, 0, 0), Quaternion.identity);
+		GameObject theCrate = (GameObject)Object.Instantiate(Play.Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "cratePrefabs").RandomPrefab(), new Vector3(-1000, 0, 0), Quaternion.identity);
 		Play.Type("wait 0.5");
 		Assert.True(theCrate);
 		Play.Type("wait 1");

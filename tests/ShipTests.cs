@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using SpawnType = LevelItemSpawnPoint.Type;
@@ -241,14 +240,14 @@ public class ShipTests
 	// The grid size and which room stands in each cell.
 	private static string Layout(ShipLevelGeneration aGen)
 	{
-		System.Array theGrid = (System.Array)typeof(LevelGeneration).GetField("levelGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aGen);
+		System.Array theGrid = Play.Field<System.Array>(aGen, "levelGrid");
 		IEnumerable<string> theRooms = aGen.LevelTransform().GetComponentsInChildren<ShipRoom>().Select(r => r.Coord().x + "," + r.Coord().y + " " + r.name).OrderBy(s => s);
 		return theGrid.GetLength(0) + ": " + string.Join("; ", theRooms);
 	}
 
 	private static string RoomName(ShipRoom aRoom)
 	{
-		return (string)typeof(ShipRoom).GetField("roomName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(aRoom);
+		return Play.Field<string>(aRoom, "roomName");
 	}
 
 	private static bool NearSpawn(LevelItemSpawnPoint[] aSpawns, SpawnType aType, Vector3 aPos)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,20 +8,6 @@ using Xunit;
 public class ViewscreenTests
 {
 	private static readonly string[] sViews = new string[] { "spaceView", "shipZoomView", "planetZoomView", "screenSaverView" };
-
-	/// <summary>
-	/// Reads a private field, as what a view shows is kept in the game's own fields.
-	/// </summary>
-	private static T Get<T>(object aObject, string aField)
-	{
-		for (System.Type t = aObject.GetType(); t != null; t = t.BaseType) {
-			FieldInfo theField = t.GetField(aField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (theField != null) {
-				return (T)theField.GetValue(aObject);
-			}
-		}
-		throw new System.ArgumentException(aField);
-	}
 
 	private static Viewscreen Screen()
 	{
@@ -41,18 +26,18 @@ public class ViewscreenTests
 	private static void AssertShows(Viewscreen aScreen, string aView)
 	{
 		foreach (string theView in sViews) {
-			Assert.Equal(theView == aView, Get<ViewscreenView>(aScreen, theView).GetComponent<ShrinkHider>().IsShowing());
+			Assert.Equal(theView == aView, Play.Field<ViewscreenView>(aScreen, theView).GetComponent<ShrinkHider>().IsShowing());
 		}
 	}
 
 	private static Animation FaceAnims(Viewscreen aScreen)
 	{
-		return Get<Animation>(Get<ShipZoomView>(aScreen, "shipZoomView"), "commFaceAnims");
+		return Play.Field<Animation>(Play.Field<ShipZoomView>(aScreen, "shipZoomView"), "commFaceAnims");
 	}
 
 	private static Renderer Blocker()
 	{
-		return Get<Renderer>(Get<ScreenBlockerOverlay>(GameManager.instance.Player(), "screenBlocker"), "blockerRenderer");
+		return Play.Field<Renderer>(Play.Field<ScreenBlockerOverlay>(GameManager.instance.Player(), "screenBlocker"), "blockerRenderer");
 	}
 
 	private static bool InRoom(Vector3 aPos, Transform aRoom)
@@ -68,12 +53,12 @@ public class ViewscreenTests
 		Play.Type("a 1.25", "w 0.333");
 		// Two rounds of look around then zoom in, so both the ship and the planet are zoomed on.
 		for (int i = 0; i < 2; i++) {
-			Viewscreen.ViewTarget theBefore = Get<Viewscreen.ViewTarget>(theScreen, "target");
+			Viewscreen.ViewTarget theBefore = Play.Field<Viewscreen.ViewTarget>(theScreen, "target");
 			Press(i == 0 ? "" : "a 0.5");
-			Viewscreen.ViewTarget theTarget = Get<Viewscreen.ViewTarget>(theScreen, "target");
+			Viewscreen.ViewTarget theTarget = Play.Field<Viewscreen.ViewTarget>(theScreen, "target");
 			Assert.NotEqual(theBefore, theTarget);
 			AssertShows(theScreen, "spaceView");
-			Animation theBgAnims = Get<Animation>(Get<SpaceViewBackground>(theScreen.Space(), "viewBg"), "bgAnims");
+			Animation theBgAnims = Play.Field<Animation>(Play.Field<SpaceViewBackground>(theScreen.Space(), "viewBg"), "bgAnims");
 			Assert.True(theBgAnims.IsPlaying(theTarget == Viewscreen.ViewTarget.Ship ? "display-ship" : "display-planet"));
 
 			Press("d 0.5");
@@ -83,7 +68,7 @@ public class ViewscreenTests
 				Assert.True(FaceAnims(theScreen).IsPlaying("sad"));
 			} else {
 				AssertShows(theScreen, "planetZoomView");
-				PlanetZoomView theZoom = Get<PlanetZoomView>(theScreen, "planetZoomView");
+				PlanetZoomView theZoom = Play.Field<PlanetZoomView>(theScreen, "planetZoomView");
 				Assert.True(theZoom.Style().SupportsBgColorSet(theScreen.Space().PlanetColors()));
 				Assert.Contains(theZoom.GetComponentsInChildren<Renderer>(), r => r.enabled && r.gameObject.name.StartsWith("Plant"));
 			}
@@ -92,13 +77,13 @@ public class ViewscreenTests
 		Press("d 0.5");
 		AssertShows(theScreen, "spaceView");
 
-		SpaceViewBackground theOldBg = Get<SpaceViewBackground>(theScreen.Space(), "viewBg");
+		SpaceViewBackground theOldBg = Play.Field<SpaceViewBackground>(theScreen.Space(), "viewBg");
 		Press("d 0.5");
 		Assert.False(theOldBg);
-		Assert.True(Get<SpaceViewBackground>(theScreen.Space(), "viewBg"));
+		Assert.True(Play.Field<SpaceViewBackground>(theScreen.Space(), "viewBg"));
 		AssertShows(theScreen, "spaceView");
 
-		TMPro.TextMeshPro theLabel = Get<TMPro.TextMeshPro>(Get<ActionToggleLabel>(theScreen, "powerLabelToggle"), "label");
+		TMPro.TextMeshPro theLabel = Play.Field<TMPro.TextMeshPro>(Play.Field<ActionToggleLabel>(theScreen, "powerLabelToggle"), "label");
 		Press("d 0.5");
 		AssertShows(theScreen, "screenSaverView");
 		Assert.Equal("power on", theLabel.text);
@@ -113,15 +98,15 @@ public class ViewscreenTests
 	{
 		Play.NewGame();
 		Viewscreen theScreen = Screen();
-		PlanetZoomView theZoom = Get<PlanetZoomView>(theScreen, "planetZoomView");
-		Animation theBgAnims = Get<Animation>(Get<SpaceViewBackground>(theScreen.Space(), "viewBg"), "bgAnims");
+		PlanetZoomView theZoom = Play.Field<PlanetZoomView>(theScreen, "planetZoomView");
+		Animation theBgAnims = Play.Field<Animation>(Play.Field<SpaceViewBackground>(theScreen.Space(), "viewBg"), "bgAnims");
 		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
 		Transform thePlayer = GameManager.instance.Player().transform;
 
 		Play.Type("d 1.25", "w 0.333", "Left Action");
 		// Frame by frame up to the one that builds the planet, before anything on it moves.
 		bool theSawCrash = false;
-		for (int i = 0; i < 180 && !Get<PlanetRoom>(thePlanet, "crashRoom"); i++) {
+		for (int i = 0; i < 180 && !Play.Field<PlanetRoom>(thePlanet, "crashRoom"); i++) {
 			theSawCrash |= theBgAnims.IsPlaying("planet-crash");
 			Play.Type("");
 		}
@@ -129,18 +114,18 @@ public class ViewscreenTests
 		Assert.True(Blocker().enabled);
 		Assert.True(Blocker().material.color.a > 0.9f && Blocker().material.color.r == 0);
 
-		Assert.Same(theZoom.Style(), Get<PlanetStyle>(thePlanet, "style"));
-		Assert.Same(theZoom.Colors(), Get<ColorSet>(thePlanet, "detailColors"));
+		Assert.Same(theZoom.Style(), Play.Field<PlanetStyle>(thePlanet, "style"));
+		Assert.Same(theZoom.Colors(), Play.Field<ColorSet>(thePlanet, "detailColors"));
 		Assert.Equal(theZoom.Colors().ColorForName("planet-sky"), Camera.main.backgroundColor);
 
-		Transform theCrashRoom = Get<PlanetRoom>(thePlanet, "crashRoom").transform;
+		Transform theCrashRoom = Play.Field<PlanetRoom>(thePlanet, "crashRoom").transform;
 		Assert.Equal(GameManager.instance.ShipGen().OutsideModelName(), theCrashRoom.GetComponentInChildren<CrashSite>().ShipModelName());
 		Assert.True(InRoom(thePlanet.PlayerSpawnPos(), theCrashRoom));
 		Assert.True(Vector3.Distance(thePlanet.PlayerSpawnPos() + Vector3.up, thePlayer.position) < 0.01f);
 
 		Transform theLevel = thePlanet.LevelTransform();
 		RespawnFallenCrystal theCrystal = Assert.Single(theLevel.GetComponentsInChildren<RespawnFallenCrystal>());
-		Assert.Equal(Get<PlanetItemSpawnPoint>(thePlanet, "crystalSpawn").transform.position, theCrystal.transform.position);
+		Assert.Equal(Play.Field<PlanetItemSpawnPoint>(thePlanet, "crystalSpawn").transform.position, theCrystal.transform.position);
 		Assert.False(InRoom(theCrystal.transform.position, theCrashRoom));
 
 		Critter[] theMonsters = theLevel.GetComponentsInChildren<Critter>();
@@ -166,19 +151,19 @@ public class ViewscreenTests
 	public void PlanetWreckMatchesTheShipModelOrFallsBackToTheFirst()
 	{
 		Play.NewGame();
-		PlanetZoomView theZoom = Get<PlanetZoomView>(Screen(), "planetZoomView");
+		PlanetZoomView theZoom = Play.Field<PlanetZoomView>(Screen(), "planetZoomView");
 		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
 		thePlanet.Generate(theZoom.Style(), theZoom.Colors(), "ship-allied2");
-		Assert.Equal("ship-allied2", Get<PlanetRoom>(thePlanet, "crashRoom").GetComponentInChildren<CrashSite>().ShipModelName());
+		Assert.Equal("ship-allied2", Play.Field<PlanetRoom>(thePlanet, "crashRoom").GetComponentInChildren<CrashSite>().ShipModelName());
 		thePlanet.Generate(theZoom.Style(), theZoom.Colors(), "ship-unknown");
-		Assert.Equal("ship-allied1", Get<PlanetRoom>(thePlanet, "crashRoom").GetComponentInChildren<CrashSite>().ShipModelName());
+		Assert.Equal("ship-allied1", Play.Field<PlanetRoom>(thePlanet, "crashRoom").GetComponentInChildren<CrashSite>().ShipModelName());
 	}
 
 	[Fact]
 	public void FallenCrystalIsReplacedAtItsSpawn()
 	{
 		Play.NewGame();
-		PlanetZoomView theZoom = Get<PlanetZoomView>(Screen(), "planetZoomView");
+		PlanetZoomView theZoom = Play.Field<PlanetZoomView>(Screen(), "planetZoomView");
 		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
 		thePlanet.Generate(theZoom.Style(), theZoom.Colors(), "ship-allied1");
 		Play.Type("");
@@ -188,7 +173,7 @@ public class ViewscreenTests
 
 		Assert.False(theFallen);
 		RespawnFallenCrystal theNew = Assert.Single(thePlanet.LevelTransform().GetComponentsInChildren<RespawnFallenCrystal>());
-		Assert.True(Vector3.Distance(Get<PlanetItemSpawnPoint>(thePlanet, "crystalSpawn").transform.position, theNew.transform.position) < 0.5f);
+		Assert.True(Vector3.Distance(Play.Field<PlanetItemSpawnPoint>(thePlanet, "crystalSpawn").transform.position, theNew.transform.position) < 0.5f);
 		Play.NoErrors();
 	}
 
@@ -218,7 +203,7 @@ public class ViewscreenTests
 	public void PlanetGenTestRigRegeneratesEverySecsBwGens()
 	{
 		Play.NewGame();
-		PlanetZoomView theZoom = Get<PlanetZoomView>(Screen(), "planetZoomView");
+		PlanetZoomView theZoom = Play.Field<PlanetZoomView>(Screen(), "planetZoomView");
 		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
 		PlanetGenTestRig theRig = new GameObject("PlanetGenTestRig").AddComponent<PlanetGenTestRig>();
 		SceneKit.Set(theRig, "levelGen", thePlanet);
@@ -227,12 +212,12 @@ public class ViewscreenTests
 		SceneKit.Set(theRig, "secsBwGens", 1f);
 
 		Play.Type("");
-		PlanetRoom theFirst = Get<PlanetRoom>(thePlanet, "crashRoom");
+		PlanetRoom theFirst = Play.Field<PlanetRoom>(thePlanet, "crashRoom");
 		Assert.True(theFirst);
 		Play.Type("wait 0.8");
-		Assert.Same(theFirst, Get<PlanetRoom>(thePlanet, "crashRoom"));
+		Assert.Same(theFirst, Play.Field<PlanetRoom>(thePlanet, "crashRoom"));
 		Play.Type("wait 0.3");
-		Assert.NotSame(theFirst, Get<PlanetRoom>(thePlanet, "crashRoom"));
+		Assert.NotSame(theFirst, Play.Field<PlanetRoom>(thePlanet, "crashRoom"));
 		Assert.False(theFirst);
 	}
 }
