@@ -132,7 +132,11 @@ public class CritterTests
 		Play.NewGame();
 		Critter theCritter = GameManager.instance.ShipGen().LevelTransform().GetComponentInChildren<Critter>();
 		PlaceNear(theCritter);
+		// Option 2 walks up to the critter by its own setting, whatever option 1's is.
+		SceneKit.Set(Child(theCritter.transform, "Interactive").GetComponent<Interactive>(), "option1WalkTo", false);
 		Act(theCritter, "Right Action");
+		Play.Type("");
+		Assert.False(GameManager.instance.Player().GetComponent<FPSInputController>().enabled);
 		Until(() => theCritter.IsPlayerCharmed(), 2);
 		Play.Type("wait 1");
 		CarriedCharm theCharm = Live("CarriedCharm(Clone)")[0].GetComponent<CarriedCharm>();
