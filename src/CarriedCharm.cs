@@ -12,12 +12,9 @@ public class CarriedCharm : MonoBehaviour {
 
 	public void PickUpWithCharmed(Critter aCritter) {
 		charmed = aCritter;
-		TransformFollower follower = charmed.GetComponent<TransformFollower>();
-		if (!follower) {
-			follower = charmed.gameObject.AddComponent<TransformFollower>();
-		}
+		TransformFollower theFollower = charmed.gameObject.AddComponent<TransformFollower>();
 		// The charm is spawned where the critter stands, so the critter follows with no offset.
-		follower.FollowTransform(transform);
+		theFollower.FollowTransform(transform);
 		GetComponent<Carriable>().DoAction();
 	}
 }

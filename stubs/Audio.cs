@@ -1,6 +1,5 @@
 // A plain stand-in for the Unity engine's audio, written for this project (not Unity's code).
 // Nothing is heard: each clip that starts is printed as "[sound] <clip name>".
-using System;
 
 namespace UnityEngine
 {
@@ -24,33 +23,23 @@ namespace UnityEngine
 	{
 		[SerializeField] private AudioClip clipValue;
 		[SerializeField] private float volumeValue = 1;
-		[NonSerialized] private bool isStarted;
-		[NonSerialized] private float startTime;
 
 		public AudioClip clip { get { return clipValue; } set { clipValue = value; } }
 		public float volume { get { return volumeValue; } set { volumeValue = value; } }
-
-		/// <summary>
-		/// True from Play until Stop or until the clip's length has passed.
-		/// </summary>
-		public bool isPlaying
-		{
-			get { return isStarted && clipValue != null && Time.time < startTime + clipValue.length; }
-		}
 
 		public void Play()
 		{
 			if (clipValue == null) {
 				return;
 			}
-			isStarted = true;
-			startTime = Time.time;
 			PrintStart(clipValue);
 		}
 
+		/// <summary>
+		/// Nothing is heard, so there is nothing to silence.
+		/// </summary>
 		public void Stop()
 		{
-			isStarted = false;
 		}
 
 		/// <summary>

@@ -8,7 +8,8 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		[SerializeField] private Color backgroundColorValue = Color.black;
-		[SerializeField] private float fieldOfViewValue = 60;
+		// The vertical view angle in degrees.
+		private const float kFieldOfView = 60;
 
 		private static List<Camera> sAll = new List<Camera>();
 
@@ -31,16 +32,11 @@ namespace UnityEngine
 
 		public Color backgroundColor { get { return backgroundColorValue; } set { backgroundColorValue = value; } }
 
-		/// <summary>
-		/// The vertical view angle in degrees.
-		/// </summary>
-		public float fieldOfView { get { return fieldOfViewValue; } set { fieldOfViewValue = value; } }
-
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 
 		private float Aspect { get { return (float)pixelWidth / pixelHeight; } }
-		private float TanHalfFov { get { return Mathf.Tan(fieldOfViewValue * 0.5f * Mathf.Deg2Rad); } }
+		private float TanHalfFov { get { return Mathf.Tan(kFieldOfView * 0.5f * Mathf.Deg2Rad); } }
 
 		/// <summary>
 		/// (0,0) is the bottom left of the view and (1,1) the top right; z is the distance in front

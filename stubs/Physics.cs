@@ -158,7 +158,6 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		[SerializeField] private float massValue = 1;
 		[SerializeField] private bool useGravityValue = true;
 		[SerializeField] private bool isKinematicValue;
 		[SerializeField] private RigidbodyConstraints constraintsValue;
@@ -175,7 +174,6 @@ namespace UnityEngine
 
 		public Vector3 velocity { get { return velocityValue; } set { velocityValue = value; } }
 		public Vector3 angularVelocity { get { return angularVelocityValue; } set { angularVelocityValue = value; } }
-		public float mass { get { return massValue; } set { massValue = value; } }
 		public bool useGravity { get { return useGravityValue; } set { useGravityValue = value; } }
 		public bool isKinematic { get { return isKinematicValue; } set { isKinematicValue = value; } }
 		/// <summary>
@@ -185,8 +183,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Pushes the body away from the explosion, fading to nothing at aRadius, as a force held
-		/// for one 0.02 s step: Δv = dir * force * (1 - dist/radius) / mass * 0.02. aUpwards lowers
-		/// the explosion point for the direction, which throws bodies upward.
+		/// for one 0.02 s step on a body of mass 1: Δv = dir * force * (1 - dist/radius) * 0.02.
+		/// aUpwards lowers the explosion point for the direction, which throws bodies upward.
 		/// </summary>
 		public void AddExplosionForce(float aForce, Vector3 aPosition, float aRadius, float aUpwards)
 		{
@@ -196,7 +194,7 @@ namespace UnityEngine
 			}
 			Vector3 theDir = (transform.position - (aPosition - Vector3.up * aUpwards)).normalized;
 			float theFalloff = aRadius > 0 ? 1 - theDist / aRadius : 1;
-			velocityValue += theDir * aForce * theFalloff / massValue * 0.02f;
+			velocityValue += theDir * aForce * theFalloff * 0.02f;
 		}
 
 		internal static List<Rigidbody> Live()

@@ -50,17 +50,6 @@ namespace UnityEngine
 			set { materials = value != null ? (Material[])value.Clone() : new Material[0]; }
 		}
 
-		public Material sharedMaterial
-		{
-			get { return materials.Length > 0 ? materials[0] : null; }
-			set
-			{
-				Material[] theMaterials = materials.Length > 0 ? (Material[])materials.Clone() : new Material[1];
-				theMaterials[0] = value;
-				materials = theMaterials;
-			}
-		}
-
 		/// <summary>
 		/// The first read gives this renderer its own copy of its first material, so changing it
 		/// leaves the other renderers that shared it alone.

@@ -106,9 +106,9 @@ public class FPSInputController : MonoBehaviour
 /// </summary>
 public class MouseLook : MonoBehaviour
 {
-	public enum RotationAxes { MouseXAndY, MouseX, MouseY }
+	public enum RotationAxes { MouseX, MouseY }
 
-	public RotationAxes axes = RotationAxes.MouseXAndY;
+	public RotationAxes axes;
 	public float sensitivityX = 15;
 	public float sensitivityY = 15;
 

@@ -164,7 +164,8 @@ public class CritterTests
 		Assert.Equal(Team.Player, theCritter.CritterTeam());
 		AudioSource theMusic = GameManager.instance.Music().audio;
 		Assert.Equal("music-friendly-ship", theMusic.clip.name);
-		Assert.True(theMusic.isPlaying);
+		// Not fading out toward another track.
+		Assert.Equal(1f, theMusic.volume);
 		Play.Type("s 1", "w 1", "wait 0.1");
 		Assert.Equal(2, GameManager.instance.CaptainedShipCount());
 		Play.NoErrors();
@@ -210,7 +211,9 @@ public class CritterTests
 		float theYaw = (float)Math.Atan2(theTo.x, theTo.z) * Mathf.Rad2Deg - theBody.eulerAngles.y;
 		float thePitch = -(float)Math.Atan2(theTo.y, new Vector2(theTo.x, theTo.z).magnitude) * Mathf.Rad2Deg;
 		float theOldPitch = Turn(theEye.localEulerAngles.x);
-		Play.Type(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", Turn(theYaw) / 15, (theOldPitch - thePitch) / 15));
+		float theXTurn = Turn(theYaw) / theBody.GetComponent<MouseLook>().sensitivityX;
+		float theYTurn = (theOldPitch - thePitch) / theEye.GetComponent<MouseLook>().sensitivityY;
+		Play.Type(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", theXTurn, theYTurn));
 		Play.Type(aButton);
 	}
 

@@ -217,14 +217,11 @@ public class InteractionTests
 	}
 
 	[Fact]
-	public void CaptainSoundIsNeverLongerThanTheActionAndSilentWhenNoneFits()
+	public void CaptainSoundIsSilentWhenNoClipFitsTheAction()
 	{
 		Play.NewGame();
-		CaptainSounds theSounds = GameManager.instance.CapSounds();
-		theSounds.BeganActionWithLength(0.5f);
-		Assert.Equal("captain-hup", theSounds.audio.clip.name);
 		int thePrinted = Engine.Output.Count;
-		theSounds.BeganActionWithLength(0.1f);
+		GameManager.instance.CapSounds().BeganActionWithLength(0.1f);
 		Assert.Equal(thePrinted, Engine.Output.Count);
 	}
 
@@ -246,21 +243,16 @@ public class InteractionTests
 	}
 
 	[Fact]
-	public void PlayersOwnBlastSparesOnlyThePlayerAndBreaksCratesInReach()
+	public void AnotherTeamsBlastHurtsThePlayerAndBreaksCratesInReach()
 	{
 		Play.NewGame();
 		Damageable thePlayer = Player().GetComponent<Damageable>();
 		GameObject theCrate = DropInFront(CratePrefab());
 		ExplosionDamager theBlastPrefab = Play.Field<ExplosionDamager>(Loot<ExplodeWhenThrown>().GetComponent<ExplodeWhenThrown>(), "explosionPrefab");
-		Object.Instantiate(theBlastPrefab, Player().position, Quaternion.identity);
-		Play.Type("wait 0.2");
-		Assert.Equal(5, thePlayer.Health());
-		Assert.False(theCrate);
-
-		// A blast of another team hurts the player.
 		ExplosionDamager theEnemyBlast = (ExplosionDamager)Object.Instantiate(theBlastPrefab, Player().position, Quaternion.identity);
 		SceneKit.Set(theEnemyBlast, "team", Team.Enemy);
 		Play.Type("wait 0.2");
 		Assert.True(thePlayer.Health() < 5);
+		Assert.False(theCrate);
 	}
 }

@@ -137,7 +137,6 @@ namespace UnityEngine
 		}
 		public static void SetInt(string aKey, int aValue) { Store(aKey, aValue.ToString(CultureInfo.InvariantCulture)); }
 
-		public static float GetFloat(string aKey) { return GetFloat(aKey, 0f); }
 		public static float GetFloat(string aKey, float aDefault)
 		{
 			string theValue;

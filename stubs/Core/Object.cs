@@ -13,8 +13,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-		public RequireComponent(Type aType) { m_Type0 = aType; }
+		public Type requiredType;
+		public RequireComponent(Type aType) { requiredType = aType; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -126,8 +126,8 @@ namespace UnityEngine
 		public Component AddComponent(Type aType)
 		{
 			foreach (RequireComponent theRequired in aType.GetCustomAttributes(typeof(RequireComponent), true)) {
-				if (GetComponent(theRequired.m_Type0) == null && !theRequired.m_Type0.IsAbstract) {
-					AddComponent(theRequired.m_Type0);
+				if (GetComponent(theRequired.requiredType) == null && !theRequired.requiredType.IsAbstract) {
+					AddComponent(theRequired.requiredType);
 				}
 			}
 			Component theComponent = (Component)Activator.CreateInstance(aType, true);
