@@ -11,6 +11,7 @@ public static class Game
 	{
 		Engine.RegisterScene("title", TitleScene.Build);
 		Engine.RegisterScene("game", GameScene.Build);
+		Engine.RegisterScene("planet-test", GameScene.BuildPlanetTest);
 	}
 
 	/// <summary>

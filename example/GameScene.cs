@@ -4,11 +4,22 @@ using static SceneKit;
 
 /// <summary>
 /// The game: managers, the player, the ship and planet generators with every prefab they build
-/// from, and GameInit, which builds the first ship once everything has started.
+/// from, and GameInit, which builds the first ship once everything has started. The planet test
+/// scene holds the same and PlanetGenTestRig.
 /// </summary>
 public static class GameScene
 {
 	public static void Build()
+	{
+		Build(false);
+	}
+
+	public static void BuildPlanetTest()
+	{
+		Build(true);
+	}
+
+	private static void Build(bool aPlanetTest)
 	{
 		BeginScene();
 		// Created first, since everything else registers with them when it wakes or starts.
@@ -35,10 +46,20 @@ public static class GameScene
 		GameObject theStyles = BuildPlanetStyles(thePalette, thePlant);
 		ItemPrefabs theItems = new ItemPrefabs();
 		BuildShipGeneration(thePalette, theItems, new ShipPrefabs(thePalette, theStyles, thePlant), theOcean.GetComponent<Renderer>());
-		BuildPlanetGeneration(thePalette, theItems, theOceanRecolor);
+		PlanetLevelGeneration thePlanetGen = BuildPlanetGeneration(thePalette, theItems, theOceanRecolor);
 
 		// Last, so the generators and the player have registered before it starts.
 		Obj("GameInit").AddComponent<GameInit>();
+		if (!aPlanetTest) {
+			return;
+		}
+		// Beside GameInit, since critters look for the ship's doors: the first style's planet,
+		// rebuilt every few seconds.
+		PlanetGenTestRig theRig = Obj("PlanetGenTestRig").AddComponent<PlanetGenTestRig>();
+		Set(theRig, "levelGen", thePlanetGen);
+		Set(theRig, "style", theStyles.GetComponent<PlanetStyle>());
+		Set(theRig, "detailColors", thePalette.planetDetailTable.ValueForKey(thePalette.planetColors[0]));
+		Set(theRig, "secsBwGens", 3f);
 	}
 
 	private static void BuildMusic()
@@ -185,13 +206,16 @@ public static class GameScene
 		Set(theGen, "bridgePrefabs", Pool(thePools, "Bridges", aShip.bridge));
 		Set(theGen, "teleporterRoomPrefabs", Pool(thePools, "TeleporterRooms", aShip.teleporterRoom));
 		Set(theGen, "otherRoomPrefabs", Pool(thePools, "Rooms", aShip.quarters));
-		SetHalls(theGen, Pool(thePools, "Halls", aShip.hall));
+		SetHalls(theGen, thePools, ShipPrefabs.ShipHall);
 	}
 
-	private static void SetHalls(LevelGeneration aGen, RandomPrefabPool aHalls)
+	/// <summary>
+	/// A pool of one hall for each shape, built by aHall from the shape.
+	/// </summary>
+	private static void SetHalls(LevelGeneration aGen, Transform aPools, System.Func<string, GameObject> aHall)
 	{
 		foreach (string theShape in new string[] { "NS", "EW", "NE", "NW", "SE", "SW", "NES", "NSW", "NEW", "ESW", "NESW" }) {
-			Set(aGen, "halls" + theShape, aHalls);
+			Set(aGen, "halls" + theShape, Pool(aPools, "Halls" + theShape, aHall(theShape)));
 		}
 	}
 
@@ -199,7 +223,7 @@ public static class GameScene
 	/// Active from the start: it registers with the GameManager when it starts, and the crash
 	/// asks the GameManager for it.
 	/// </summary>
-	private static void BuildPlanetGeneration(Palette aPalette, ItemPrefabs aItems, RecolorWithColorSet aOcean)
+	private static PlanetLevelGeneration BuildPlanetGeneration(Palette aPalette, ItemPrefabs aItems, RecolorWithColorSet aOcean)
 	{
 		GameObject theObject = Obj("PlanetGeneration");
 		Transform theLevel = Obj("PlanetLevel", theObject.transform).transform;
@@ -214,6 +238,7 @@ public static class GameScene
 		Set(theGen, "cratePrefabs", Pool(thePools, "Crates", aItems.crate));
 		Set(theGen, "foodPrefabs", Pool(thePools, "Food", aItems.food));
 		Set(theGen, "roomsNESW", Pool(thePools, "Rooms", PlanetPrefabs.Room()));
-		SetHalls(theGen, Pool(thePools, "Halls", PlanetPrefabs.Hall()));
+		SetHalls(theGen, thePools, PlanetPrefabs.PlanetHall);
+		return theGen;
 	}
 }

@@ -28,14 +28,12 @@ internal static class PlanetPrefabs
 	}
 
 	/// <summary>
-	/// One hall serves every hall shape, a cross of ground reaching each side.
+	/// A hall of the given shape; the planet's grid runs along negative x and z.
 	/// </summary>
-	public static GameObject Hall()
+	public static GameObject PlanetHall(string aShape)
 	{
-		GameObject theHall = Obj("PlanetHall");
+		GameObject theHall = Hall("PlanetHall", aShape, -1, "ground");
 		theHall.AddComponent<PlanetRoom>();
-		Floor(theHall.transform, "GroundNS", 0, new Vector3(6, 1, 20), "ground");
-		Floor(theHall.transform, "GroundEW", 0, new Vector3(20, 1, 6), "ground");
 		return Prefab(theHall);
 	}
 

@@ -11,7 +11,6 @@ internal class ShipPrefabs
 	public GameObject bridge;
 	public GameObject teleporterRoom;
 	public GameObject quarters;
-	public GameObject hall;
 	public GameObject wall;
 	public GameObject door;
 
@@ -31,7 +30,6 @@ internal class ShipPrefabs
 		bridge = BuildBridge(aPalette, aPlanetStyles, aPlant);
 		teleporterRoom = Prefab(Room("TeleporterRoom", "teleporter", true));
 		quarters = BuildQuarters();
-		hall = BuildHall();
 		wall = BuildWall();
 		door = BuildDoor();
 	}
@@ -83,14 +81,12 @@ internal class ShipPrefabs
 	}
 
 	/// <summary>
-	/// One hall serves every hall shape: a cross of floor reaching each side, with no walls.
+	/// A hall of the given shape, with no walls.
 	/// </summary>
-	private static GameObject BuildHall()
+	public static GameObject ShipHall(string aShape)
 	{
-		GameObject theHall = Obj("Hall");
+		GameObject theHall = Hall("Hall", aShape, 1, "floor");
 		Set(theHall.AddComponent<ShipRoom>(), "roomName", "hall");
-		Floor(theHall.transform, "FloorNS", 0, new Vector3(6, 1, 20), "floor");
-		Floor(theHall.transform, "FloorEW", 0, new Vector3(20, 1, 6), "floor");
 		return Prefab(theHall);
 	}
 

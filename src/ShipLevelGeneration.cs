@@ -313,9 +313,11 @@ public class ShipLevelGeneration : LevelGeneration {
 			}
 		}
 
-		// This assumes the bridge cell was built; the teleporter position is stored so a later
-		// swap back can restore it.
+		// This assumes the bridge cell was built; the teleporter position and this ship's model
+		// are stored so a later swap back can restore them. The model is set only now: the copied
+		// viewscreen has already shown the backup ship under the backup's model name.
 		realBridgeRoom.GetComponent<ShipBridge>().teleporterPos = teleporterPlayerSpawnPos;
+		realBridgeRoom.GetComponent<ShipBridge>().outsideModelName = aOutsideModelName;
 		
 		// fill walls
 		foreach(ShipRoom room in instantiatedRooms) {

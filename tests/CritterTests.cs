@@ -47,7 +47,7 @@ public class CritterTests
 	public void NeutralCritterWandersWithoutWalkingOffAHallFloor()
 	{
 		Critter theCritter = NeutralShip();
-		Transform theHall = Child(GameManager.instance.ShipGen().LevelTransform(), "Hall(Clone)");
+		Transform theHall = Array.Find(GameManager.instance.ShipGen().LevelTransform().GetComponentsInChildren<ShipRoom>(), r => r.name.StartsWith("Hall")).transform;
 		theCritter.transform.position = theHall.position + new Vector3(2, 40.1f - theHall.position.y, 0);
 		Vector3 theStart = theCritter.transform.position;
 		Play.Type("wait 6");

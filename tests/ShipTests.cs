@@ -103,7 +103,8 @@ public class ShipTests
 		ColorSet theColors = theGen.OutsideColors();
 		ColorSet theDetail = theGen.DetailColors();
 
-		theGen.Generate(theFirstScreen.Space().ShipModelName());
+		string theFirstModel = theGen.OutsideModelName();
+		theGen.Generate("ship-allied2");
 		// The new bridge sees the same planet, and the first ship beside it, from the start.
 		SpaceView theSpace = theGen.BridgeViewscreen().Space();
 		Assert.NotSame(theFirstScreen, theGen.BridgeViewscreen());
@@ -131,27 +132,25 @@ public class ShipTests
 		Assert.Same(theFirstScreen, theGen.BridgeViewscreen());
 		Assert.Same(theColors, theGen.OutsideColors());
 		Assert.Same(theDetail, theGen.DetailColors());
+		Assert.Equal(theFirstModel, theGen.OutsideModelName());
+		// Each bridge keeps its own ship's model.
+		theGen.SwapToBackup();
+		Assert.Equal("ship-allied2", theGen.OutsideModelName());
 		Play.NoErrors();
 	}
 
 	/// <summary>
 	/// LevelGeneration finds neighbours with List.Contains on new GridCoords, so this needs
-	/// GridCoord to compare by value. Each hall shape gets its own prefab, named by shape.
+	/// GridCoord to compare by value. The start's halls, one per shape, have floor only toward
+	/// the sides their shape names.
 	/// </summary>
 	[Fact]
 	public void HallsAndDoorsOpenExactlyTowardNeighboursFromBridgeToTeleporter()
 	{
-		// Seed 2's second ship has halls of all four three-way shapes.
-		NewGame(2);
+		// Seed 6's ship has halls of three three-way shapes and the four-way one.
+		NewGame(6);
 		Play.Type("wait 0.1");
 		ShipLevelGeneration theGen = GameManager.instance.ShipGen();
-		foreach (string theShape in "NS EW NE NW SE SW NES NSW NEW ESW NESW".Split(' ')) {
-			GameObject theHall = new GameObject("Hall" + theShape);
-			theHall.AddComponent<ShipRoom>();
-			SceneKit.Set(theGen, "halls" + theShape, SceneKit.Pool(theGen.transform, "Halls" + theShape, Engine.MakePrefab(theHall)));
-		}
-		theGen.Generate(theGen.OutsideModelName());
-		Play.Type("");
 
 		var theCells = theGen.LevelTransform().GetComponentsInChildren<ShipRoom>().ToDictionary(r => (r.Coord().x, r.Coord().y));
 		Assert.Contains(theCells.Values, r => r.name.StartsWith("Hall"));
@@ -262,15 +261,16 @@ public class ShipTests
 	}
 
 	/// <summary>
-	/// A hall opens on the sides its shape names; a room where it has a door.
+	/// A hall opens where its floor reaches the side; a room where it has a door.
 	/// </summary>
 	private static bool Opens(ShipRoom aRoom, int aDir)
 	{
-		if (aRoom.name.StartsWith("Hall")) {
-			return aRoom.name.Replace("(Clone)", "").Substring(4).Contains("NESW"[aDir]);
-		}
 		// Doors stand on the room's edges, 10 from its centre.
-		Vector3 theSide = aRoom.transform.position + 10 * new Vector3(Step((0, 0), aDir).Item1, 0, Step((0, 0), aDir).Item2);
+		Vector3 theDir = new Vector3(Step((0, 0), aDir).Item1, 0, Step((0, 0), aDir).Item2);
+		Vector3 theSide = aRoom.transform.position + 10 * theDir;
+		if (aRoom.name.StartsWith("Hall")) {
+			return Physics.Raycast(theSide - theDir + Vector3.up, Vector3.down, 2, 1 << 9);
+		}
 		return aRoom.GetComponentsInChildren<AutoSlidingDoor>().Any(d => Vector3.Distance(d.transform.position, theSide) < 1);
 	}
 

@@ -202,22 +202,16 @@ public class ViewscreenTests
 	[Fact]
 	public void PlanetGenTestRigRegeneratesEverySecsBwGens()
 	{
-		Play.NewGame();
-		PlanetZoomView theZoom = Play.Field<PlanetZoomView>(Screen(), "planetZoomView");
-		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
-		PlanetGenTestRig theRig = new GameObject("PlanetGenTestRig").AddComponent<PlanetGenTestRig>();
-		SceneKit.Set(theRig, "levelGen", thePlanet);
-		SceneKit.Set(theRig, "style", theZoom.Style());
-		SceneKit.Set(theRig, "detailColors", theZoom.Colors());
-		SceneKit.Set(theRig, "secsBwGens", 1f);
-
+		Play.Load("planet-test");
 		Play.Type("");
+		PlanetLevelGeneration thePlanet = GameManager.instance.PlanetGen();
 		PlanetRoom theFirst = Play.Field<PlanetRoom>(thePlanet, "crashRoom");
 		Assert.True(theFirst);
-		Play.Type("wait 0.8");
+		Play.Type("wait 2.9");
 		Assert.Same(theFirst, Play.Field<PlanetRoom>(thePlanet, "crashRoom"));
-		Play.Type("wait 0.3");
+		Play.Type("wait 0.2");
 		Assert.NotSame(theFirst, Play.Field<PlanetRoom>(thePlanet, "crashRoom"));
 		Assert.False(theFirst);
+		Play.NoErrors();
 	}
 }
