@@ -125,10 +125,9 @@ public class MouseLook : MonoBehaviour
 			return;
 		}
 		Vector3 theAngles = transform.localEulerAngles;
-		if (axes != RotationAxes.MouseY) {
+		if (axes == RotationAxes.MouseX) {
 			theAngles.y += theMouseX * sensitivityX;
-		}
-		if (axes != RotationAxes.MouseX) {
+		} else {
 			// Moving the mouse up looks up, which is a negative turn about x.
 			pitch = Mathf.Clamp(pitch - theMouseY * sensitivityY, -kMaxPitch, kMaxPitch);
 			theAngles.x = pitch;
