@@ -23,6 +23,7 @@ public class InteractivesManager : MonoBehaviour
     void Awake()
     {
         interactives = new List<Interactive>();
+        potentialActives = new List<Interactive>();
         instance = this;
     }
 
@@ -104,7 +105,7 @@ public class InteractivesManager : MonoBehaviour
     
     public List<Interactive> PotentialActives()
     {
-        // Null until the first LateUpdate, and after that replaced with a new list every frame.
+        // Empty until the first LateUpdate, and after that replaced with a new list every frame.
         return potentialActives;
     }
 

@@ -87,6 +87,8 @@ public class MusicPlayer : MonoBehaviour
         yield return new WaitForSeconds(fadeSecs);
         isFadingOut = false;
         audio.volume = origVolume;
+        // Set again, since a ship track queued before this one may have started meanwhile.
+        playState = State.Planet;
         audio.Stop();
         // With no planet tracks, the music stays stopped.
         if(planetMusics.Length > 0)

@@ -24,7 +24,10 @@ public class PlanetZoomView : ViewscreenView {
 		}
 		// Clones the other view's background, plants included, instead of generating again.
 		background = (PlanetZoomViewBackground)Instantiate(aOther.background, transform.position, transform.rotation);
-		background.transform.parent = transform;
+		// Parented and scaled as in Generate.
+		Vector3 scale = background.transform.localScale;
+		background.transform.parent = rootTransform;
+		background.transform.localScale = scale;
 
 		colors = aOther.colors;
 		style = aOther.style;

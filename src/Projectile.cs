@@ -32,8 +32,9 @@ public class Projectile : MonoBehaviour
 
 	public void OnTriggerEnter( Collider aCollider )
 	{
-		// Hits on the shooter or any of its children are ignored.
-		if ( !aCollider.transform.IsChildOf(firingObject.transform) )
+		// Hits on the shooter or any of its children are ignored; a shooter destroyed meanwhile
+		// has none.
+		if ( !firingObject || !aCollider.transform.IsChildOf(firingObject.transform) )
 		{
 			Damageable damageable = aCollider.GetComponent<Damageable>();
 			if ( damageable )

@@ -21,13 +21,18 @@ public class ScreenBlockerOverlay : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (fadeStartTime + fadeSecs < Time.time) {
+		if (fadeStartTime + fadeSecs <= Time.time) {
 			if (toColor.a <= 0f) {
 				if (blockerRenderer.enabled)
 					blockerRenderer.enabled = false;
 				if (blockerLight.enabled)
 					blockerLight.enabled = false;
 			} else {
+				// A fade of zero seconds comes straight here, so both parts are shown here too.
+				if (!blockerRenderer.enabled)
+					blockerRenderer.enabled = true;
+				if (!blockerLight.enabled)
+					blockerLight.enabled = true;
 				if (blockerRenderer.material.color != toColor) {
 					blockerRenderer.material.color = toColor;
 				}

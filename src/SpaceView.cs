@@ -46,7 +46,10 @@ public class SpaceView : ViewscreenView
     // The cloned background comes with whatever ship and planet sit under the other screen's
     // anchors.
     viewBg = Instantiate(aOther.viewBg, this.transform.position, this.transform.rotation) as SpaceViewBackground;
+    // As in Generate, the clone's own scale is put back after parenting.
+    Vector3 origSpaceScale = viewBg.transform.localScale;
     viewBg.transform.parent = this.transform;
+    viewBg.transform.localScale = origSpaceScale;
   }
 
   /// <summary>
@@ -59,6 +62,7 @@ public class SpaceView : ViewscreenView
     foreach (GameObject prefab in shipPrefabs.prefabs) {
       if (prefab.GetComponent<ViewscreenShip>().ModelName() == aOutsideModelName) {
         GameObject currShip = Instantiate(prefab, this.transform.position, Quaternion.identity) as GameObject;
+        shipModelName = aOutsideModelName;
         ColorSetSource shipColorSource = GameManager.instance.ShipGen().ColorSource();
         shipColorSource.SetColors(aOutsideColors);
         shipColors = shipColorSource.Colors();

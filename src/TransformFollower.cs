@@ -14,7 +14,7 @@ public class TransformFollower : MonoBehaviour
   public void FollowTransform(Transform aTransform)
   {
     followed = aTransform;
-    offset = followed.position - this.transform.position;
+    offset = this.transform.position - followed.position;
   }
 
   /// <summary>

@@ -24,6 +24,9 @@ public class CritterTests
 		Assert.Equal(4, PlayerHealth());
 		float theNextShot = WhenPrinted("[sound] critter-shoot", 5);
 		Assert.True(theNextShot - theShot >= 2);
+		// A shot still in flight when its shooter is gone hits all the same.
+		UnityEngine.Object.Destroy(theMonster.gameObject);
+		WhenPrinted("HUDHealth: <color=red>///</color>--", 2);
 		Play.NoErrors();
 	}
 

@@ -21,7 +21,9 @@ public class InteractionTests
 
 	private static GameObject CratePrefab()
 	{
-		return Play.Field<RandomPrefabPool>(GameManager.instance.ShipGen(), "cratePrefabs").prefabs[0];
+		// Found in the scene, since the generator tells the game manager of itself only at Start.
+		ShipLevelGeneration theGen = Play.Live().Find(o => o.GetComponent<ShipLevelGeneration>() != null).GetComponent<ShipLevelGeneration>();
+		return Play.Field<RandomPrefabPool>(theGen, "cratePrefabs").prefabs[0];
 	}
 
 	/// <summary>
@@ -114,6 +116,19 @@ public class InteractionTests
 		Assert.True(theLock.IsLocked());
 		Assert.True(theKey);
 		Assert.Equal(Play.Field<Transform>(GameManager.instance.Player().Hands(), "rightHandCarryTr"), theKey.transform.parent);
+		Play.NoErrors();
+	}
+
+	/// <summary>
+	/// A key there in the game scene's first frame looks for locks before the manager has.
+	/// </summary>
+	[Fact]
+	public void KeyInTheGameScenesFirstFrameRunsWithoutError()
+	{
+		Play.Title();
+		Play.Type("space");
+		Object.Instantiate(Loot<Key>(), Vector3.zero, Quaternion.identity);
+		Play.Type("wait 0.1");
 		Play.NoErrors();
 	}
 

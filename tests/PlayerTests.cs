@@ -98,6 +98,16 @@ public class PlayerTests
 	/// A death inside a damage flash must not have the flash's fade-out undo the blackout.
 	/// </summary>
 	[Fact]
+	public void InstantBlackoutCoversTheScreenAtTheNextFrame()
+	{
+		ClearNewGame();
+		Player().InstantBlackoutScreen();
+		Play.Type("");
+		Assert.True(Blocker().enabled);
+		Assert.Equal(Color.black, Blocker().material.color);
+	}
+
+	[Fact]
 	public void DeathDuringADamageFlashStaysBlack()
 	{
 		ClearNewGame();

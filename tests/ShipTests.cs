@@ -104,9 +104,12 @@ public class ShipTests
 		ColorSet theDetail = theGen.DetailColors();
 
 		string theFirstModel = theGen.OutsideModelName();
+		// The new bridge's screen is scaled; the background copied onto it keeps its own scale.
+		Play.Field<RandomPrefabPool>(theGen, "bridgePrefabs").prefabs[0].GetComponentInChildren<Viewscreen>().transform.localScale = new Vector3(2, 2, 2);
 		theGen.Generate("ship-allied2");
 		// The new bridge sees the same planet, and the first ship beside it, from the start.
 		SpaceView theSpace = theGen.BridgeViewscreen().Space();
+		Assert.Equal(Vector3.one, Play.Field<SpaceViewBackground>(theSpace, "viewBg").transform.localScale);
 		Assert.NotSame(theFirstScreen, theGen.BridgeViewscreen());
 		Assert.Same(theFirstScreen.Space().PlanetColors(), theSpace.PlanetColors());
 		Assert.Same(theColors, theSpace.ShipColors());

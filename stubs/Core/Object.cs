@@ -17,6 +17,11 @@ namespace UnityEngine
 		public RequireComponent(Type aType) { requiredType = aType; }
 	}
 
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string aMessage) : base(aMessage) { }
+	}
+
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Object
@@ -86,7 +91,8 @@ namespace UnityEngine
 			Engine.Register(this);
 		}
 
-		public Transform transform { get { return ownTransform; } }
+		// As in the engine, a destroyed object's transform can't be read.
+		public Transform transform { get { if (destroyed) { throw new MissingReferenceException(name + " has been destroyed"); } return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfFlag; } }
 
