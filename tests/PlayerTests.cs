@@ -94,9 +94,6 @@ public class PlayerTests
 		Assert.Equal(3, PlayerPrefs.GetInt("mostShipsCaptained"));
 	}
 
-	/// <summary>
-	/// A death inside a damage flash must not have the flash's fade-out undo the blackout.
-	/// </summary>
 	[Fact]
 	public void InstantBlackoutCoversTheScreenAtTheNextFrame()
 	{
@@ -107,6 +104,9 @@ public class PlayerTests
 		Assert.Equal(Color.black, Blocker().material.color);
 	}
 
+	/// <summary>
+	/// A death inside a damage flash must not have the flash's fade-out undo the blackout.
+	/// </summary>
 	[Fact]
 	public void DeathDuringADamageFlashStaysBlack()
 	{
