@@ -6,7 +6,7 @@ using Xunit;
 public class CritterTests
 {
 	/// <summary>
-	/// Job 9: a monster on the bridge, just out of range, sees the player, closes in, charges 1 s,
+	/// A monster on the bridge, just out of range, sees the player, closes in, charges 1 s,
 	/// fires a shot worth one health point, and waits before the next.
 	/// </summary>
 	[Fact]
@@ -60,7 +60,7 @@ public class CritterTests
 	}
 
 	/// <summary>
-	/// Job 9: slapping a neutral turns it into a listed enemy and flashes it; its third slap kills
+	/// Slapping a neutral turns it into a listed enemy and flashes it; its third slap kills
 	/// it, and a second later its loot and skin-coloured particles replace it.
 	/// </summary>
 	[Fact]
@@ -93,7 +93,7 @@ public class CritterTests
 	}
 
 	/// <summary>
-	/// Job 9: from the bridge the captain walks east through two doors and south into the
+	/// From the bridge the captain walks east through two doors and south into the
 	/// quarters, where the ship's own critter greets him once.
 	/// </summary>
 	[Fact]
@@ -126,7 +126,7 @@ public class CritterTests
 	}
 
 	/// <summary>
-	/// Job 9: the charm goes into the hand with the critter on it, is thrown with the critter
+	/// The charm goes into the hand with the critter on it, is thrown with the critter
 	/// following, and the critter can't be charmed again.
 	/// </summary>
 	[Fact]
@@ -154,7 +154,7 @@ public class CritterTests
 	}
 
 	/// <summary>
-	/// Job 10: a test-built second ship is captured when the player enters its bridge, once.
+	/// A test-built second ship is captured when the player enters its bridge, once.
 	/// </summary>
 	[Fact]
 	public void EnteringAnotherShipsBridgeCapturesItOnce()

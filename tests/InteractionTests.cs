@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 6-8: interactives, keys and locks, carry and throw, from a new game on typed input.
+/// Interactives, keys and locks, carry and throw, from a new game on typed input.
 /// </summary>
 public class InteractionTests
 {
@@ -52,8 +52,8 @@ public class InteractionTests
 	}
 
 	/// <summary>
-	/// 2 in front of the quarters' locker, facing it; walking there through the ship is not this
-	/// job.
+	/// 2 in front of the quarters' locker, facing it; walking there through the ship is not what
+	/// these tests are about.
 	/// </summary>
 	private static Lock StandBeforeLock()
 	{

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 11 and 12: the player's health, death and fall, and the pause menu. Damage is dealt
+/// The player's health, death and fall, and the pause menu. Damage is dealt
 /// through the player's Damageable, as a projectile deals it.
 /// </summary>
 public class PlayerTests

@@ -5,7 +5,7 @@ using Xunit;
 using SpawnType = LevelItemSpawnPoint.Type;
 
 /// <summary>
-/// Jobs 1-3: the title, a new game and the ship generator.
+/// The title, a new game and the ship generator.
 /// </summary>
 public class ShipTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4 and 5: the bridge viewscreen's buttons, and the crash onto a generated planet.
+/// The bridge viewscreen's buttons, and the crash onto a generated planet.
 /// </summary>
 public class ViewscreenTests
 {
