@@ -140,19 +140,19 @@ public class CritterMovement : MonoBehaviour {
 		isAvoidMoving = true;
 		avoidMoveEndTime = Time.time + 2;
 		
-		Vector3 a = (aPos - transform.position).normalized;
-		Vector3 b = Rotate2DDegrees(a, 60);
-		if (FindWalls(b) || FindFalls(b)) {
-			Vector3 c = Rotate2DDegrees(a, -60);
-			if (FindWalls(c) || FindFalls(c)) {
-				SetMoveDir(Rotate2DDegrees(a, 120));
+		Vector3 theDir = (aPos - transform.position).normalized;
+		Vector3 theLeftDir = Rotate2DDegrees(theDir, 60);
+		if (FindWalls(theLeftDir) || FindFalls(theLeftDir)) {
+			Vector3 theRightDir = Rotate2DDegrees(theDir, -60);
+			if (FindWalls(theRightDir) || FindFalls(theRightDir)) {
+				SetMoveDir(Rotate2DDegrees(theDir, 120));
 				Debug.DrawRay(transform.position, moveDir, Color.red, 1);
 			} else {
-				SetMoveDir(c);
+				SetMoveDir(theRightDir);
 				Debug.DrawRay(transform.position, moveDir, Color.red, 1);
 			}
 		} else {
-			SetMoveDir(b);
+			SetMoveDir(theLeftDir);
 			Debug.DrawRay(transform.position, moveDir, Color.red, 1);
 		}
 	}
@@ -165,11 +165,11 @@ public class CritterMovement : MonoBehaviour {
 		if (Time.time > avoidMoveEndTime) {
 			isAvoidMoving = false;
 		} else if (FindWalls(moveDir) || FindFalls(moveDir)) {
-			Vector3 a = Rotate2DDegrees(moveDir, 60);
-			if (FindWalls(a) || FindFalls(a)) {
+			Vector3 theTurnedDir = Rotate2DDegrees(moveDir, 60);
+			if (FindWalls(theTurnedDir) || FindFalls(theTurnedDir)) {
 				SetMoveDir(Rotate2DDegrees(moveDir, 120));
 			} else {
-				SetMoveDir(a);
+				SetMoveDir(theTurnedDir);
 			}
 		}
 	}

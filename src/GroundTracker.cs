@@ -24,11 +24,11 @@ public class GroundTracker : MonoBehaviour {
 		RaycastHit[] allHits = Physics.RaycastAll(mySpot, Vector3.down, checkDist+1);
 		bool foundHit = false;
 		Vector3 highestPoint = Vector3.zero;
-		foreach (RaycastHit aHit in allHits) {
-			if (aHit.collider.gameObject.GetComponent<MeshCollider>()) {
-				if (!foundHit || aHit.point.y > highestPoint.y) {
+		foreach (RaycastHit hit in allHits) {
+			if (hit.collider.gameObject.GetComponent<MeshCollider>()) {
+				if (!foundHit || hit.point.y > highestPoint.y) {
 					foundHit = true;
-					highestPoint = aHit.point;
+					highestPoint = hit.point;
 				}
 			}
 		}

@@ -76,7 +76,7 @@ public class LevelGeneration : MonoBehaviour
     /// </summary>
     protected List<GridCoord> ExpandCoords(List<GridCoord> aCoords)
     {
-        List<GridCoord> dirs = new List<GridCoord>();
+        List<GridCoord> coords = new List<GridCoord>();
 
         for(int i = 0; i < aCoords.Count; i++)
         {
@@ -85,23 +85,23 @@ public class LevelGeneration : MonoBehaviour
             for(int j = 0; j < adjs.Count; j++)
             {
                 GridCoord theAC = adjs[j];
-                if(!dirs.Contains(theAC))
-                { dirs.Add(theAC); }
+                if(!coords.Contains(theAC))
+                { coords.Add(theAC); }
             }
         }
 
-        return dirs;
+        return coords;
     }
 
     //Just adjacent
     protected List<GridCoord> AdjacentCoords(GridCoord aCoord)
     {
-        List<GridCoord> dirs = new List<GridCoord>();
-        if(aCoord.x > 0) { dirs.Add(new GridCoord(aCoord.x - 1, aCoord.y)); }
-        if(aCoord.x < levelGrid.GetLength(0) - 1) { dirs.Add(new GridCoord(aCoord.x + 1, aCoord.y)); }
-        if(aCoord.y > 0) { dirs.Add(new GridCoord(aCoord.x, aCoord.y - 1)); }
-        if(aCoord.y < levelGrid.GetLength(1) - 1) { dirs.Add(new GridCoord(aCoord.x, aCoord.y + 1)); }
-        return dirs;
+        List<GridCoord> coords = new List<GridCoord>();
+        if(aCoord.x > 0) { coords.Add(new GridCoord(aCoord.x - 1, aCoord.y)); }
+        if(aCoord.x < levelGrid.GetLength(0) - 1) { coords.Add(new GridCoord(aCoord.x + 1, aCoord.y)); }
+        if(aCoord.y > 0) { coords.Add(new GridCoord(aCoord.x, aCoord.y - 1)); }
+        if(aCoord.y < levelGrid.GetLength(1) - 1) { coords.Add(new GridCoord(aCoord.x, aCoord.y + 1)); }
+        return coords;
     }
 
     /// <summary>

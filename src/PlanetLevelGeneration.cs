@@ -80,8 +80,8 @@ public class PlanetLevelGeneration : LevelGeneration {
 			if (0 >= dirs.Count) {
 				break;
 			}
-			int wander = Random.Range(0, dirs.Count);
-			GridDir dir = dirs[wander];
+			int dirIndex = Random.Range(0, dirs.Count);
+			GridDir dir = dirs[dirIndex];
 			switch (dir) {
 				case GridDir.N: wanderer.y += 1; break;
 				case GridDir.S: wanderer.y -= 1; break;

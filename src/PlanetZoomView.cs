@@ -53,9 +53,9 @@ public class PlanetZoomView : ViewscreenView {
 
 		PlanetStyle[] allStyles = planetStylesObject.GetComponents<PlanetStyle>();
 		List<PlanetStyle> supportingStyles = new List<PlanetStyle>();
-		foreach (var style in allStyles) {
-			if (style.SupportsBgColorSet(sourcePlanetColors)) {
-				supportingStyles.Add(style);
+		foreach (var candidate in allStyles) {
+			if (candidate.SupportsBgColorSet(sourcePlanetColors)) {
+				supportingStyles.Add(candidate);
 			}
 		}
 		if (0 >= supportingStyles.Count) {

@@ -25,9 +25,9 @@ public class Projectile : MonoBehaviour
 		transform.LookAt( aPos );
 		// The direction is normalised before upwardBias is added, so the bias scales with speed.
 		// With a bias of 0.5 and a speed of 10, 5 units/s is added upward.
-		Vector3 firePos = (aPos - transform.position).normalized;
-		firePos.y += upwardBias;
-		rigidbody.velocity = speed * firePos;
+		Vector3 fireDir = (aPos - transform.position).normalized;
+		fireDir.y += upwardBias;
+		rigidbody.velocity = speed * fireDir;
 	}
 
 	public void OnTriggerEnter( Collider aCollider )

@@ -43,14 +43,14 @@ public class RecolorWithColorSet : MonoBehaviour
 		foreach ( KeyValuePair<Renderer, Material[]> element in originalMaterials )
 		{
 			Renderer renderer = element.Key;
-			Material[] originalMaterials = element.Value;
-			Material[] newMaterials = new Material[originalMaterials.Length];
+			Material[] ogMaterials = element.Value;
+			Material[] newMaterials = new Material[ogMaterials.Length];
 
-			for ( int i = 0; i < originalMaterials.Length; i++ )
+			for ( int i = 0; i < ogMaterials.Length; i++ )
 			{
-				if ( ColorSetWillColor( aColors, originalMaterials[i] ) )
+				if ( ColorSetWillColor( aColors, ogMaterials[i] ) )
 				{
-					newMaterials[i] = GetColoredMaterial( aColors, originalMaterials[i] );
+					newMaterials[i] = GetColoredMaterial( aColors, ogMaterials[i] );
 				}
 				else
 				{

@@ -188,7 +188,7 @@ public class ShipLevelGeneration : LevelGeneration {
 		GridCoord bridgeCoord = new GridCoord(Random.Range(1, gridSize - 1), Random.Range(gridSize / 2, gridSize - 1));
 		levelGrid[bridgeCoord.x, bridgeCoord.y] = RoomType.RoomESW;
 
-		List<GridCoord> tempCoords = new List<GridCoord>();
+		List<GridCoord> pathCoords = new List<GridCoord>();
 
 		// teleporter as victory objective
 		GridCoord teleporterCoord = new GridCoord(bridgeCoord);
@@ -231,7 +231,7 @@ public class ShipLevelGeneration : LevelGeneration {
 
 			// Every visited cell is recorded; the last one becomes the teleporter room, and the
 			// earlier ones become halls or rooms.
-			tempCoords.Add(new GridCoord(teleporterCoord));
+			pathCoords.Add(new GridCoord(teleporterCoord));
 		}
 
 		// If the walk ends on the bridge, the method returns with the new level empty, even though
@@ -245,7 +245,7 @@ public class ShipLevelGeneration : LevelGeneration {
 
 		levelGrid[teleporterRoomCoord.x, teleporterRoomCoord.y] = RoomType.RoomNESW;
 
-		List<GridCoord> pathPreservers = ExpandCoords(tempCoords);
+		List<GridCoord> pathPreservers = ExpandCoords(pathCoords);
 
 		List<GridCoord> roomCoords = new List<GridCoord>();
 
@@ -267,11 +267,11 @@ public class ShipLevelGeneration : LevelGeneration {
 
 		// Path cells that did not become rooms turn into halls, shaped by whichever neighbors are
 		// on the path or are rooms.
-		for (int i = 0; i < tempCoords.Count; i++) {
-			GridCoord coord = tempCoords[i];
+		for (int i = 0; i < pathCoords.Count; i++) {
+			GridCoord coord = pathCoords[i];
 			if (!roomCoords.Contains(coord)) {
 				List<GridDir> neighbors = new List<GridDir>();
-				GetNeighborDirs(tempCoords, coord, ref neighbors);
+				GetNeighborDirs(pathCoords, coord, ref neighbors);
 				GetNeighborDirs(roomCoords, coord, ref neighbors);
 				RoomType type = HallTypeForNeighborDirs(neighbors);
 				if (type == RoomType.None) {
@@ -323,7 +323,7 @@ public class ShipLevelGeneration : LevelGeneration {
 		foreach(ShipRoom room in instantiatedRooms) {
 			// Doors face only neighbors that are path cells or rooms; every other side is walled.
 			List<GridDir> neighborDirs = new List<GridDir>();
-			GetNeighborDirs(tempCoords, room.Coord(), ref neighborDirs);
+			GetNeighborDirs(pathCoords, room.Coord(), ref neighborDirs);
 			GetNeighborDirs(roomCoords, room.Coord(), ref neighborDirs);
 			
 			room.FillWallsForNeighborDirs(neighborDirs);
