@@ -201,8 +201,7 @@ public class CritterMovement : MonoBehaviour {
 		thePos.y += 0.5f;
 		// The look-ahead scales with speed, so at runSpeed 5 walls are checked 2.5 units ahead.
 		float theDist = moveSpeed*0.5f;
-		bool wallAhead = Physics.Raycast(thePos, aDir, theDist);
-		return wallAhead;
+		return Physics.Raycast(thePos, aDir, theDist);
 	}
 	
 	/// <summary>

@@ -12,8 +12,7 @@ public class HUDShipsCaptained : MonoBehaviour {
 	private void Update() {
 		if (lastDispCount != GameManager.instance.CaptainedShipCount()) {
 			int theCaptainCount = GameManager.instance.CaptainedShipCount();
-			string theLine = theCaptainCount+" ships captained";
-			textMesh.text = theLine;
+			textMesh.text = theCaptainCount+" ships captained";
 			lastDispCount = theCaptainCount;
 			lastUpdateTime = Time.time;
 		}

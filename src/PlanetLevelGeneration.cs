@@ -348,7 +348,6 @@ public class PlanetLevelGeneration : LevelGeneration {
 
 	private PlanetRoom InstantiateRoomFromPool(RandomPrefabPool aPool) {
 		// Spawned at this object's position; the caller moves it to its grid cell.
-		PlanetRoom room = ((GameObject)Instantiate(aPool.RandomPrefab(), transform.position, Quaternion.identity)).GetComponent<PlanetRoom>();
-		return room;
+		return ((GameObject)Instantiate(aPool.RandomPrefab(), transform.position, Quaternion.identity)).GetComponent<PlanetRoom>();
 	}
 }

@@ -99,7 +99,7 @@ public class PlayerGameLogic : MonoBehaviour
 		screenBlocker.FadeOutColor( Color.white, 1f );
 
 		yield return new WaitForSeconds( 2f );
-		Destroy( theTeleportEffects.gameObject );
+		Destroy( theTeleportEffects );
 	}
 
 	public void WasDamaged( Damageable aDamaged )

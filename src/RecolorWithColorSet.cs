@@ -103,7 +103,6 @@ public class RecolorWithColorSet : MonoBehaviour
 
 	private string StringForColor( Color aColor )
 	{
-		string result = "r" + aColor.r.ToString("F3") + "g" + aColor.g.ToString("F3") + "b" + aColor.b.ToString("F3") + "a" + aColor.a.ToString("F3");
-		return result;
+		return "r" + aColor.r.ToString("F3") + "g" + aColor.g.ToString("F3") + "b" + aColor.b.ToString("F3") + "a" + aColor.a.ToString("F3");
 	}
 }

@@ -514,10 +514,8 @@ public class ShipLevelGeneration : LevelGeneration {
 	}
 
 	ShipRoom InstantiateRoomFromPool(RandomPrefabPool aPool) {
-		GameObject prefab = aPool.RandomPrefab();
-		GameObject room = (GameObject)GameObject.Instantiate(prefab, transform.position, Quaternion.identity);
-		ShipRoom sr = room.GetComponent<ShipRoom>();
+		GameObject room = (GameObject)GameObject.Instantiate(aPool.RandomPrefab(), transform.position, Quaternion.identity);
 
-		return sr;
+		return room.GetComponent<ShipRoom>();
 	}
 }
