@@ -22,8 +22,7 @@ public class InteractionTests
 	private static GameObject CratePrefab()
 	{
 		// Found in the scene, since the generator tells the game manager of itself only at Start.
-		ShipLevelGeneration theGen = Play.Live().Find(o => o.GetComponent<ShipLevelGeneration>() != null).GetComponent<ShipLevelGeneration>();
-		return Play.Field<RandomPrefabPool>(theGen, "cratePrefabs").prefabs[0];
+		return Play.Field<RandomPrefabPool>(Live<ShipLevelGeneration>("ShipGeneration"), "cratePrefabs").prefabs[0];
 	}
 
 	/// <summary>
